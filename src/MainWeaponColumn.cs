@@ -129,7 +129,7 @@ public class MainWeaponColumn : MonoBehaviour
     {
         // Skipped when the sword tab is not open; the row may then show stale state until the next
         // call.
-        if (UIManager.Inst.GetCurrentToggle() != MenuButtonTypes.SWORD)
+        if (UIManager.Inst.GetCurrentToggle() != TogglePanelTypes.WEAPON)
         {
             return;
         }

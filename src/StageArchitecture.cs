@@ -32,10 +32,10 @@ public class StageArchitecture : MonoBehaviour
     }
     public void SetTorches()
     {
-        // Every TorchType below NONE is visited. COIN and CONTENT light as many torches in their
-        // arrays as the level. Other types map to myTorches[i - 2], so they are expected to follow
-        // those two in the enum.
-        for (int i = 0; i < (int)TorchType.NONE; i++)
+        // Every TorchType is visited. COIN and EXP light as many torches in their arrays as the
+        // level. Other types map to myTorches[i - 2], so they are expected to follow those two in
+        // the enum.
+        for (int i = 0; i < System.Enum.GetValues(typeof(TorchType)).Length; i++)
         {
             int level = (int)DataManager.TORCH_LEVELS[i];
             if (i.Equals((int)TorchType.COIN))
@@ -46,7 +46,7 @@ public class StageArchitecture : MonoBehaviour
                     CoinTorches[c].Init((c < temp)? true : false);
                 }
             }
-            else if (i.Equals((int)TorchType.CONTENT))
+            else if (i.Equals((int)TorchType.EXP))
             {
                 int temp = level;
                 for (int c = 0; c < EXPTorches.Length; c++)

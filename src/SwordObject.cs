@@ -23,14 +23,14 @@ public class SwordObject : MonoBehaviour
 
         switch (myTrailType)
         {
-            case TrailObjectBodyType.TRAIL:
+            case TrailObjectBodyType.TrailRenderer:
                 myTrailRender = myTransform.Find("Body").GetComponent<TrailRenderer>();
                 // Trail swords wait out the trail's lifetime before despawning, so the trail fades
                 // fully instead of being cut off.
                 DespawnTime = myTrailRender.time;
                 break;
 
-            case TrailObjectBodyType.FLAME:
+            case TrailObjectBodyType.ParticleSystem:
 
                 break;
         }
