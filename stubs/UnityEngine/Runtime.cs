@@ -144,13 +144,12 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>Where log lines go; standard error unless the host points it elsewhere.</summary>
-        public static TextWriter Output = Console.Error;
+        /// <summary>Where log lines go: nowhere unless the host points them somewhere. Exceptions always go to
+        /// standard error.</summary>
+        public static TextWriter Output = TextWriter.Null;
         public static void Log(object message) => Output.WriteLine(message);
-        public static void LogWarning(object message) => Output.WriteLine(message);
-        public static void LogError(object message) => Output.WriteLine(message);
         public static void LogException(Exception e, Object context = null) =>
-            Output.WriteLine($"Exception in {context?.GetType().Name}: {e}");
+            Console.Error.WriteLine($"Exception in {context?.GetType().Name}: {e}");
     }
 
     /// <summary>The saved-value store, one "key=value" line per key, in the file that <see cref="Path"/> names
