@@ -176,6 +176,8 @@ public class Coin : MonoBehaviour
     void Get()
     {
         DataManager.SetGold(true, myCost);
+        // Shows the coin's gold as "+N" beside the gold counter.
+        UIManager.Inst.SpawnPooledText(myCost);
         SetDisable();
 
     }

@@ -259,8 +259,9 @@ public class CoinManager : MonoBehaviour
     #region 재료
     public void SpawnMat(MaterialTypes type, Vector3 pos)
     {
-        // pos is not used here; the material is granted immediately with a count of 1.
+        // The material is granted immediately with a count of 1, and its icon rises from pos.
         DataManager.GetMaterial(type, 1);
+        EZ_PoolManager.Spawn(MatTextObj, pos, Quaternion.identity).GetComponent<MatText>().Init(type, pos);
     }
     #endregion
 

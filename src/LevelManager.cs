@@ -232,6 +232,7 @@ public class LevelManager : MonoBehaviour
         // Leftover experience carries over; the button may light again at once if it still covers
         // the new target.
         CurrentEXP = CurrentEXP - TargetEXP ;   
+        ObscuredPrefs.SetLong(DB_CurrentEXP, CurrentEXP);
         SetLevelText();
         GetTargetEXP();
         DoFlash();

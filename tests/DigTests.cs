@@ -1,0 +1,96 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The main job: swiping breaks blocks for gold, EXP and ore, and clearing a stage moves on.</summary>
+public class DigTests
+{
+    static Enemy[] Alive() => StageManager.Inst.CurrentSpawnedBlockHead.BlockList.Where(b => b.isAlive).ToArray();
+
+    [Fact]
+    public void SwipesBreakTheBottomRowForGoldEXPAndOre()
+    {
+        TestGame game = TestGame.Start().Do("wait 3", "swipe 50 1240 1050 1240");
+        Assert.Contains("HP: 2", game.Screen());
+        game.Do("swipe 50 1240 1050 1240", "swipe 50 1240 1050 1240", "wait 1");
+
+        int broken = PlayerPrefs.GetInt("TOTAL_BREAK_BLOCK");
+        Assert.InRange(broken, 6, 10);
+        Assert.Equal(10000 + 100 * broken, (long)DataManager.GOLD);
+        Assert.Equal(broken, (int)DataManager.Materials[(int)MaterialTypes.STONE]);
+        Assert.Equal(broken, PlayerPrefs.GetLong("CurrentEXP"));
+        Assert.True(PlayerPrefs.GetInt("Tuto_1_MainSwipe") == 1);
+    }
+
+    [Fact]
+    public void AShortDragOrASwipeBehindAPanelDoesNoDamage()
+    {
+        TestGame game = TestGame.Start().Do("wait 3", "swipe 500 1240 530 1240");
+        SettingManager.Inst.SetSettingPanel(true);
+        game.Do("swipe 50 1240 1050 1240");
+        Assert.DoesNotContain("HP:", game.Screen());
+    }
+
+    [Fact]
+    public void BreakingEveryBlockClearsTheStage()
+    {
+        TestGame game = TestGame.Start().Do("wait 3");
+        foreach (Enemy block in Alive()) block.TakeDamage(1000);
+        game.Do("wait 2");
+        Assert.Contains("STAGE 2", game.Screen());
+        Assert.Equal(1, PlayerPrefs.GetInt("MaxStage"));
+        Assert.Equal(1, PlayerPrefs.GetInt("TOTAL_CLEAR_STAGE"));
+        Assert.NotEmpty(Alive());
+    }
+
+    /// <summary>A block's HP text after a hit of 1, on the stage of that index.</summary>
+    static string HPTextAfterAHitAt(int stageIndex)
+    {
+        TestGame game = TestGame.Start().Do("wait 3");
+        DataManager.SaveMaxStage(stageIndex);
+        TestGame again = game.Do("quit").Restart().Do("wait 3");
+        Enemy block = Alive()[0];
+        block.TakeDamage(1);
+        return block.HPText.text;
+    }
+
+    [Fact]
+    public void BlockHPGrowsWithTheStageEveryFiveAndEvery150Stages()
+    {
+        Assert.Equal("2", HPTextAfterAHitAt(0));
+        Assert.Equal((18 + 18 - 1).ToString(), HPTextAfterAHitAt(5));
+        Assert.Equal(GameManager.parseInt((453 + 453 * 30) * 2 - 1), HPTextAfterAHitAt(150));
+    }
+
+    [Fact]
+    public void OreSharesFollowTheStage()
+    {
+        TestGame.Start().Do("wait 3");
+        Assert.All(Alive(), b => Assert.Equal(MaterialTypes.STONE, b.myMatType));
+
+        TestGame game = TestGame.Start().Do("wait 3");
+        DataManager.SaveMaxStage(2500);
+        game.Do("quit").Restart().Do("wait 3");
+        Enemy[] blocks = Alive();
+        int n = blocks.Length;
+        int Count(MaterialTypes t) => blocks.Count(b => b.myMatType == t);
+        Assert.Equal(Mathf.RoundToInt(n * 0.4f), Count(MaterialTypes.TOPAZ));
+        Assert.Equal(Mathf.RoundToInt(n * 0.3f), Count(MaterialTypes.RUBY));
+        Assert.Equal(Mathf.RoundToInt(n * 0.2f), Count(MaterialTypes.DIAMOND));
+        Assert.Equal(n - Count(MaterialTypes.TOPAZ) - Count(MaterialTypes.RUBY) - Count(MaterialTypes.DIAMOND), Count(MaterialTypes.SNOW));
+    }
+
+    [Fact]
+    public void AGroupSplitsInTwoWhenTheBlocksJoiningItDie()
+    {
+        TestGame game = TestGame.Start().Do("wait 3");
+        BlockHead head = StageManager.Inst.CurrentSpawnedBlockHead;
+        Assert.Single(head.myGroups);
+        float column = head.BlockList[3].myDefaultLocalPos.x;
+        foreach (Enemy block in head.BlockList.Where(b => b.myDefaultLocalPos.x == column)) block.TakeDamage(1000);
+        Assert.Equal(2, head.myGroups.Count);
+        game.Do("wait 0.5");
+        Assert.True(head.myGroups.All(g => g.GetComponent<Rigidbody2D>() != null));
+        Assert.NotEqual(head.myGroups[0].GetBlocksCenterPos().x < 5, head.myGroups[1].GetBlocksCenterPos().x < 5);
+    }
+}
