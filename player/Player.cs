@@ -25,6 +25,8 @@ namespace GamePlayer
         /// <summary>Starts the game as Unity would: the Loading scene first, run until it hands over to Game.</summary>
         public void Start(string saveFile)
         {
+            // A game that ran before in this process keeps what it saved, as when its program ended.
+            PlayerPrefs.FlushIfDirty();
             PlayerPrefs.Path = saveFile;
             Scenes.Register();
             Engine.Boot("Loading", typeof(GameManager).Assembly);
@@ -95,7 +97,7 @@ namespace GamePlayer
             trigger?.pointerDown.Invoke();
             if (seconds > 0) Engine.RunSeconds(seconds);
             trigger?.pointerUp.Invoke();
-            button.onClick.Invoke();
+            if (button.enabled && button.gameObject.activeInHierarchy) button.onClick.Invoke();
             Engine.Frame();
         }
 

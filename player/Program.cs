@@ -16,6 +16,7 @@ namespace GamePlayer
             player.Start(Environment.GetEnvironmentVariable("GAME_SAVE_FILE") ?? "game-save.txt");
             string line;
             while (!player.Ended && (line = Console.ReadLine()) != null) player.Execute(line);
+            UnityEngine.PlayerPrefs.FlushIfDirty();
             return 0;
         }
     }

@@ -76,7 +76,8 @@ namespace GamePlayer
             var arch = floor.Add<StageArchitecture>();
             SpriteRenderer background = Build.SpriteObj("BackGroundImage", floor.transform, 0, 0, "floor_background");
             GameObject ground = Build.Obj("GroundCollider", floor.transform, 0, -0.5f, Enums.LAYER_GROUND);
-            Build.Box(ground, 12, 1);
+            // Thick and wide, its top at the floor's height, so what falls onto it from far above still lands.
+            Build.Box(ground, 40, 10, false, 0, -4.5f);
             arch.FloorText = Build.WorldText("FloorText", floor.transform, "", -4.5f, -0.5f);
             Torch MakeTorch(string torchName, TorchType type, float x)
             {

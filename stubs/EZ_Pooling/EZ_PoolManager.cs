@@ -25,7 +25,7 @@ namespace EZ_Pooling
             else
             {
                 instance = Object.Instantiate(prefab, position, rotation);
-                instance.name = prefab.name + " " + (pool.Count + 1);
+                instance.name = prefab.name + (pool.Count + 1);
                 pool.Add(instance);
             }
             instance.gameObject.BroadcastMessage("OnSpawned");

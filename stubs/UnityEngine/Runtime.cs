@@ -187,6 +187,7 @@ namespace UnityEngine
             dirty = false;
         }
 
-        internal static void FlushIfDirty() { if (dirty) Save(); }
+        /// <summary>Writes the values if any changed since the last write.</summary>
+        public static void FlushIfDirty() { if (dirty) Save(); }
     }
 }
