@@ -152,7 +152,19 @@ namespace GamePlayer
             return v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1;
         }
 
-        /// <summary>Prints every visible text as "name: text", then the active buttons' names.</summary>
+        /// <summary>An image as it looks: its sprite, how full it is when not full, its tint when not white.</summary>
+        static string Describe(Image image)
+        {
+            string look = image.sprite.name;
+            if (image.fillAmount < 0.995f) look += $" {image.fillAmount:P0}".Replace(" %", "%");
+            Color c = image.color;
+            if (c.r < 0.99f || c.g < 0.99f || c.b < 0.99f)
+                look += $" #{(int)(c.r * 255):X2}{(int)(c.g * 255):X2}{(int)(c.b * 255):X2}";
+            return look;
+        }
+
+        /// <summary>Prints every visible text as "name: text", the OnGUI labels, the visible images as "name=sprite",
+        /// then the active buttons' names.</summary>
         public void PrintScreen()
         {
             var texts = new List<(Transform t, string text)>();
@@ -166,6 +178,10 @@ namespace GamePlayer
             output.WriteLine("--- screen ---");
             for (int i = 0; i < texts.Count; i++) output.WriteLine($"{names[i]}: {texts[i].text.Replace("\n", "\\n")}");
             foreach (string label in GUI.labels) output.WriteLine("OnGUI: " + label);
+            var images = Engine.LiveComponents<Image>()
+                .Where(i => i.enabled && i.sprite != null && i.color.a > 0.01f && i.gameObject.activeInHierarchy && OnScreen(i.transform)).ToList();
+            List<string> imageNames = UniqueNames(images.Select(i => i.transform).ToList());
+            output.WriteLine("images: " + string.Join(", ", images.Select((img, i) => imageNames[i] + "=" + Describe(img))));
             output.WriteLine("buttons: " + string.Join(", ", UniqueNames(ActiveButtons().Select(b => b.transform).ToList())));
         }
     }

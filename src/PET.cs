@@ -645,9 +645,9 @@ public class PET : MonoBehaviour
 
     private int GetDamage()
     {
-        // An active ad damage buff doubles all outgoing damage, including skill multipliers
+        // An active ad pet buff doubles all outgoing damage, including skill multipliers
         // applied to it.
-        return ADSManager.Inst.DamageBuffEnable() ? CurrentDamage * 2 : CurrentDamage;
+        return ADSManager.Inst.PetbuffEnable() ? CurrentDamage * 2 : CurrentDamage;
     }
 
     private void SetRotation(bool MoveRight)
