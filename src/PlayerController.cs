@@ -35,7 +35,7 @@ public class PlayerController : MonoBehaviour
         Inst = this;
         GameManager.OnJoinMain += OnJoinMain;
         GameManager.OnUpgradeWeapon += OnUpgradeWeapon;
-        // Restores the last equipped weapon from ObscuredPrefs, falling back to the first weapon when nothing
+        // Restores the last equipped weapon from ObscuredPrefs, falling back to LEVEL_1 when nothing
         // was saved.
         CurrentEquip = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey(LastEquipName) ?
             (WeaponType)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt(LastEquipName) : WeaponType.LEVEL_1;

@@ -40,10 +40,6 @@ namespace EZ_Pooling
             instance.gameObject.SetActive(false);
         }
 
-        /// <summary>The instances of a prefab that are out of the pool now.</summary>
-        public static int CountSpawned(Transform prefab) =>
-            pools.TryGetValue(prefab, out List<Transform> pool) ? pool.FindAll(t => t != null && !despawned.Contains(t) && t.gameObject.activeSelf).Count : 0;
-
         internal static void Reset()
         {
             pools = new Dictionary<Transform, List<Transform>>();

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject source = original is Component c ? c.gameObject : (GameObject)original;
             var map = new Dictionary<Object, Object>();
@@ -21,9 +21,8 @@ namespace UnityEngine
                 copy.name = source.name + "(Clone)";
                 foreach (var pair in map)
                     if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
-                if (parent != null) copy.transform.SetParent(parent, false);
-                if (position.HasValue) copy.transform.position = position.Value;
-                if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+                copy.transform.position = position;
+                copy.transform.rotation = rotation;
             }
             finally { Engine.EndBuildQuiet(); }
             if (copy.activeInHierarchy) Engine.OnActiveChanged(copy, true);

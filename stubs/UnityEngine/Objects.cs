@@ -20,8 +20,6 @@ namespace UnityEngine
             set { if (this is Component c) c.gameObject.objectName = value; else objectName = value; }
         }
 
-        public int GetInstanceID() => id;
-
         public static void Destroy(Object obj) => Engine.Destroy(obj);
 
         public static void DontDestroyOnLoad(Object target)
@@ -30,10 +28,8 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.persistent = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Cloner.Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, null, null);
+            (T)Cloner.Clone(original, position, rotation);
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -157,7 +153,6 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject => go;
         public Transform transform => go.transformComponent;
-        public string tag { get; set; } = "Untagged";
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
@@ -198,14 +193,12 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
         public static void print(object message) => Debug.Log(message);
     }
 
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [SerializeField] internal Vector3 localPositionValue;
         [SerializeField] internal Quaternion localRotationValue = Quaternion.identity;
@@ -221,7 +214,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public Vector3 lossyScale
         {

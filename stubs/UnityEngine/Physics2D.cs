@@ -16,7 +16,6 @@ namespace UnityEngine
         public float gravityScale = 1f;
         public float drag;
         public float angularDrag = 0.05f;
-        public bool freezeRotation;
         public Vector2 velocity;
         /// <summary>Degrees per second about z.</summary>
         public float angularVelocity;
@@ -36,7 +35,7 @@ namespace UnityEngine
         public void AddTorque(float t) => AddTorque(t, ForceMode2D.Force);
         public void AddTorque(float t, ForceMode2D mode)
         {
-            if (bodyType != RigidbodyType2D.Dynamic || freezeRotation) return;
+            if (bodyType != RigidbodyType2D.Dynamic) return;
             if (mode == ForceMode2D.Impulse) angularVelocity += t / mass * Mathf.Rad2Deg;
             else torque += t;
         }
@@ -47,7 +46,7 @@ namespace UnityEngine
             {
                 velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
                 velocity *= 1f / (1f + drag * dt);
-                if (!freezeRotation) angularVelocity += torque / mass * Mathf.Rad2Deg * dt;
+                angularVelocity += torque / mass * Mathf.Rad2Deg * dt;
                 angularVelocity *= 1f / (1f + angularDrag * dt);
             }
             force = Vector2.zero;

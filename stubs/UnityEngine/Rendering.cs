@@ -40,12 +40,6 @@ namespace UnityEngine
 
         public Vector3 ScreenToWorldPoint(Vector3 s) =>
             ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
-
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 v = WorldToViewportPoint(p);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
     }
 
     public class Renderer : Component
@@ -113,8 +107,6 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public void SetBool(string name, bool value) => bools[name] = value;
         public void SetFloat(string name, float value) => floats[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
     }
 
     /// <summary>Plays nothing: a one-shot that is heard (source not muted, enabled and live) records its clip's name.</summary>

@@ -21,23 +21,19 @@ namespace UnityEngine
         static float frameDelta;
         internal static bool inFixedStep;
         public static float time { get; private set; }
-        public static float unscaledTime => time;
-        public static int frameCount { get; private set; }
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float unscaledDeltaTime => frameDelta;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
 
         internal static void Reset()
         {
-            time = 0; frameDelta = 0; frameCount = 0; fixedDeltaTime = 0.02f; timeScale = 1f; inFixedStep = false;
+            time = 0; frameDelta = 0; fixedDeltaTime = 0.02f; inFixedStep = false;
         }
 
         internal static void Advance(float dt)
         {
             frameDelta = dt;
             time += dt;
-            frameCount++;
         }
     }
 
@@ -58,7 +54,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
         public static bool multiTouchEnabled { get; set; }
-        public static int touchCount => held ? 1 : 0;
         public static Touch[] touches => held ? new[] { new Touch { position = mousePosition } } : new Touch[0];
 
         public static bool GetMouseButton(int button) => button == 0 && held;
@@ -167,7 +162,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { values[key] = value; dirty = true; }
         public static void SetInt(string key, int value) => SetString(key, value.ToString());
         public static void SetLong(string key, long value) => SetString(key, value.ToString());
-        public static void DeleteKey(string key) { values.Remove(key); dirty = true; }
 
         public static void Load()
         {

@@ -32,8 +32,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName, object argument = null) =>
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 
-        public int GetPersistentEventCount() => persistentCalls.Count;
-
         public void Invoke()
         {
             foreach (PersistentCall call in persistentCalls.ToArray())
