@@ -44,7 +44,7 @@ namespace GamePlayer
             Build.Button("RewardX3Button", daily.RewardPanelBox, daily, nameof(DailyRewardManager.DoRewardX3), null, 450, 50, 300, 120);
             daily.RewardPanel.gameObject.SetActive(false);
 
-            var tutorial = Build.Obj("TutorialManager").Add<TutorialManager>();
+            TutorialManager tutorial = g.Tutorial;
             tutorial.Tutorial_2 = Hint("Tutorial_2", g.Tabs[(int)TogglePanelTypes.WEAPON], "TAP TO UPGRADE!", 760, 560);
             tutorial.Tutorial_3 = Hint("Tutorial_3", g.Top, "LEVEL UP!", 400, 10);
             tutorial.Tutorial_4 = Hint("Tutorial_4", g.Main, "NEW MISSION REWARD!", 680, 1390);

@@ -197,7 +197,8 @@ namespace GamePlayer
             coins.CoinSprite = Build.Sprite("coin");
             coins.MatSprites = Build.ForEach<MaterialTypes, Sprite>((type, i) => Build.Sprite("mat_" + type));
             coins.CoinImagesHead = Build.UI("CoinImagesHead", g.Canvas, 0, 0, 1080, 1920);
-            for (int i = 0; i < 20; i++) Build.Image("Coin" + i, coins.CoinImagesHead, 0, 0, 50, 50, "coin").Add<Coin>().myType = CoinType.NORMAL;
+            // As many coins as the largest layout has blocks, so a swipe that breaks them all pays for each.
+            for (int i = 0; i < 50; i++) Build.Image("Coin" + i, coins.CoinImagesHead, 0, 0, 50, 50, "coin").Add<Coin>().myType = CoinType.NORMAL;
             coins.EXPImagesHead = Build.UI("EXPImagesHead", g.Canvas, 0, 0, 1080, 1920);
             for (int i = 0; i < 10; i++) Build.Image("EXPCoin" + i, coins.EXPImagesHead, 0, 0, 50, 50, "exp").Add<Coin>().myType = CoinType.EXP;
 

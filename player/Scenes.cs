@@ -30,6 +30,8 @@ namespace GamePlayer
         public Camera MainCamera;
         public Camera UICamera;
         public CoinManager CoinManager;
+        /// <summary>Made first, so that its Start hides the hints before UIManager's Start runs the join that may ask for them.</summary>
+        public TutorialManager Tutorial;
         /// <summary>GachaManager.PetImagesHead and PetImagesList: one Pets_ONUI per PetTypeIndex, made by the pets part.</summary>
         public RectTransform PetImagesHead;
         public List<Pets_ONUI> PetImages = new List<Pets_ONUI>();
@@ -46,7 +48,7 @@ namespace GamePlayer
 
         public static void BuildGame()
         {
-            var g = new GameParts();
+            var g = new GameParts { Tutorial = Build.Obj("TutorialManager").Add<TutorialManager>() };
             BuildFrame(g);
             BuildStage(g);
             BuildWeapons(g);

@@ -45,9 +45,18 @@ public class BagTests
     [Fact]
     public void ASpinPaysExactlyTheSelectedColumn()
     {
-        TestGame.Start().Do("wait 3", "click Tab_BAG", "click OpenBox_BOX_WOOD", "click GachaSpin", "wait 5");
+        var game = TestGame.Start().Do("wait 3", "click Tab_BAG", "click OpenBox_BOX_WOOD", "click GachaSpin");
+
+        // The column the spin stops on, seen frame by frame until a column is paid.
+        GachaColumn stoppedOn = null;
+        for (int frame = 0; frame < 600 && Rewarded().Length == 0; frame++)
+        {
+            stoppedOn = Assert.Single(GachaManager.Inst.GachaColumns, c => c.isSelected);
+            game.Do("wait 0.02");
+        }
 
         GachaColumn won = Assert.Single(Rewarded());
+        Assert.Same(stoppedOn, won);
         foreach (GachaColumn column in GachaManager.Inst.GachaColumns)
             Assert.Equal(column == won ? 1 : 0, (int)DataManager.PET_LEVELS[(int)PetOf(column)]);
     }

@@ -43,6 +43,20 @@ public class DigTests
         Assert.NotEmpty(Alive());
     }
 
+    [Fact]
+    public void ASwipeThatBreaksTwentyBlocksAtOncePaysForEachOne()
+    {
+        TestGame game = TestGame.Start();
+        PlayerPrefs.SetInt("MaxStage", 160);
+        PlayerPrefs.SetInt("WEAPON_LEVELS0", 40000);
+        PlayerPrefs.Save();
+        game.Restart().Do("wait 3", "swipe 50 1240 1050 1240", "wait 2");
+
+        int broken = PlayerPrefs.GetInt("TOTAL_BREAK_BLOCK");
+        Assert.InRange(broken, 20, 50);
+        Assert.Equal(10000 + 100 * broken, (long)DataManager.GOLD);
+    }
+
     /// <summary>A block's HP text after a hit of 1, on the stage of that index.</summary>
     static string HPTextAfterAHitAt(int stageIndex)
     {

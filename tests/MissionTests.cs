@@ -95,6 +95,16 @@ public class MissionTests
     }
 
     [Fact]
+    public void TheHintsTheJoinAsksForShowOnTheFirstScreen()
+    {
+        Assert.Contains("Tutorial_2Text: TAP TO UPGRADE!", TestGame.Start().Do("wait 3").Screen());
+
+        string screen = StartWith("USER_LEVEL", "4").Screen();
+        Assert.Contains("Tutorial_4Text: NEW MISSION REWARD!", screen);
+        Assert.Contains("DotImage=dot", screen);
+    }
+
+    [Fact]
     public void TheFirstPressClearsTheSwipeHintForGood()
     {
         var game = TestGame.Start().Do("wait 3");

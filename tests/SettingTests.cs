@@ -40,6 +40,7 @@ public class SettingTests
         var game = TestGame.Start().Do("wait 3", "click SettingButton", "click RateUsButton", "click FacebookButton", "click RestoreButton");
 
         Assert.Equal(2, Application.OpenedURLs.Count);
+        Assert.Contains("details?id=", Application.OpenedURLs[0]);
         Assert.Contains("opened URL: " + Application.OpenedURLs[1], game.Output.ToString());
         Assert.False(DataManager.NoADS);
         Assert.False(LoadingPanel.LoadingPanelIsOn);
