@@ -18,11 +18,11 @@ namespace GamePlayer
             for (int i = 0; i < 9; i++)
             {
                 var type = (MaterialTypes)i;
-                var column = Build.UI("Ore_" + type, tab, i * 120, 580, 120, 120).Add<MatColumns>();
+                var column = Build.UI("Ore_" + type, tab, i * 120, 360, 120, 70).Add<MatColumns>();
                 column.myType = type;
-                column.MatImage = Build.Image("MatImage", column.transform, 30, 50, 60, 60);
+                column.MatImage = Build.Image("MatImage", column.transform, 40, 30, 40, 40);
                 column.MatImage.sprite = coins.MatSprites[i];
-                column.MatText = Build.Text("MatText", column.transform, "0", 0, 0, 120, 40);
+                column.MatText = Build.Text("MatText", column.transform, "0", 0, 0, 120, 30);
                 coins.MainMatColumns[i] = column;
             }
 
@@ -33,14 +33,14 @@ namespace GamePlayer
             {
                 var type = (MaterialTypes)i;
                 bool buy = i < 9;
-                RectTransform slot = Build.UI("Slot" + i, tab, i / 7 * 540, 500 - i % 7 * 80, 540, 80);
-                var row = Build.UI((buy ? "BuyRow_" : "BoxRow_") + type, slot, 0, 0, 540, 80).Add<MainMaterialColumn>();
+                RectTransform slot = Build.UI("Slot" + i, tab, i / 7 * 540, 300 - i % 7 * 50, 540, 50);
+                var row = Build.UI((buy ? "BuyRow_" : "BoxRow_") + type, slot, 0, 0, 540, 50).Add<MainMaterialColumn>();
                 row.myType = type;
                 row.isBuyColumn = buy;
                 row.MyCost = buy ? 1000 : 0;
-                Build.Text("Label", row.transform, buy ? "1,000 " + type + " > BOX" : type.ToString());
-                if (!buy) row.CountText = Build.Text("CountText", row.transform, "", 300, 0, 80);
-                row.myButton = Build.Button((buy ? "BuyBox_" : "OpenBox_") + type, row.transform, x: 380, w: 150, h: 70);
+                Build.Text("Label", row.transform, buy ? "1,000 " + type + " > BOX" : type.ToString(), 0, 0, 300, 50);
+                if (!buy) row.CountText = Build.Text("CountText", row.transform, "", 300, 0, 80, 50);
+                row.myButton = Build.Button((buy ? "BuyBox_" : "OpenBox_") + type, row.transform, x: 380, w: 150, h: 45);
                 row.ButtonImage = row.myButton.image;
                 coins.BoxColumns[i] = row;
             }

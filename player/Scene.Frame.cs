@@ -33,28 +33,29 @@ namespace GamePlayer
 
             var ui = Build.Obj("UIManager").Add<UIManager>();
             g.UI = ui;
-            ui.DownPanelBGImage = Build.Image("DownPanelBGImage", g.Main, 0, 0, 1080, 950);
+            // The bottom UI stays below the ground line (about 640 up), so that no block is hidden behind it.
+            ui.DownPanelBGImage = Build.Image("DownPanelBGImage", g.Main, 0, 0, 1080, 630);
             ui.CoinImageTransform = Build.Image("CoinImage", g.Top, 40, 180, 60, 60, "coin").transform;
             ui.GoldText = Build.Text("GoldText", g.Top, "", 110, 180);
             ui.CoinTextPoolHead = Build.UI("CoinTextPoolHead", g.Top, 110, 180, 300, 60);
             for (int i = 0; i < 10; i++) Build.Text("PooledText" + i, ui.CoinTextPoolHead).Add<PooledText>();
 
             // The panels of the five tabs, in a scroll view; each tab button passes its index.
-            RectTransform scroll = Build.UI("Scroll", g.Main, 0, 150, 1080, 700);
+            RectTransform scroll = Build.UI("Scroll", g.Main, 0, 100, 1080, 430);
             ui.Scroll = scroll.Add<ScrollRect>();
             g.Tabs = new RectTransform[TabNames.Length];
             ui.toggleGrids = new TogglePanels[TabNames.Length];
-            g.ToggleHead = ui.ToggleHead = Build.UI("ToggleHead", g.Main, 0, 0, 1080, 150);
-            g.SubButtonHead = ui.SubButtonHead = Build.UI("SubButtonHead", g.Main, 0, 860, 1080, 90);
+            g.ToggleHead = ui.ToggleHead = Build.UI("ToggleHead", g.Main, 0, 0, 1080, 100);
+            g.SubButtonHead = ui.SubButtonHead = Build.UI("SubButtonHead", g.Main, 0, 540, 1080, 80);
             g.SubButtons = new RectTransform[TabNames.Length];
             for (int i = 0; i < TabNames.Length; i++)
             {
-                g.Tabs[i] = Build.UI(TabNames[i] + "Panel", scroll, 0, 0, 1080, 700);
+                g.Tabs[i] = Build.UI(TabNames[i] + "Panel", scroll, 0, 0, 1080, 430);
                 ui.toggleGrids[i] = g.Tabs[i].Add<TogglePanels>();
                 ui.toggleGrids[i].myType = (TogglePanelTypes)i;
-                Button tab = Build.Button("Tab_" + TabNames[i], ui.ToggleHead, ui, nameof(UIManager.SetMainToggle), i, 216 * i, 0, 216, 150);
-                Build.Image("Icon", tab.transform, 58, 25, 100, 100, "tab_" + TabNames[i]);
-                g.SubButtons[i] = Build.UI("SubButtons_" + TabNames[i], ui.SubButtonHead, 0, 0, 1080, 90);
+                Button tab = Build.Button("Tab_" + TabNames[i], ui.ToggleHead, ui, nameof(UIManager.SetMainToggle), i, 216 * i, 0, 216, 100);
+                Build.Image("Icon", tab.transform, 68, 10, 80, 80, "tab_" + TabNames[i]);
+                g.SubButtons[i] = Build.UI("SubButtons_" + TabNames[i], ui.SubButtonHead, 0, 0, 1080, 80);
             }
 
             g.Popups = Build.UI("Popups", g.Canvas, 0, 0, 1080, 1920);

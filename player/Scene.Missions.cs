@@ -45,10 +45,10 @@ namespace GamePlayer
             daily.RewardPanel.gameObject.SetActive(false);
 
             TutorialManager tutorial = g.Tutorial;
-            tutorial.Tutorial_2 = Hint("Tutorial_2", g.Tabs[(int)TogglePanelTypes.WEAPON], "TAP TO UPGRADE!", 760, 560);
+            tutorial.Tutorial_2 = Hint("Tutorial_2", g.Tabs[(int)TogglePanelTypes.WEAPON], "TAP TO UPGRADE!", 760, 340);
             tutorial.Tutorial_3 = Hint("Tutorial_3", g.Top, "LEVEL UP!", 400, 10);
             tutorial.Tutorial_4 = Hint("Tutorial_4", g.Main, "NEW MISSION REWARD!", 680, 1390);
-            tutorial.Tutorial_5 = Hint("Tutorial_5", g.Main, "OPEN YOUR BOX!", 432, 160);
+            tutorial.Tutorial_5 = Hint("Tutorial_5", g.Main, "OPEN YOUR BOX!", 432, 110);
         }
 
         /// <summary>One mission row; its reward button is wired by MissionColumn itself.</summary>

@@ -81,12 +81,12 @@ namespace GamePlayer
             pm.PetTapColumnsList.AddRange(Build.ForEach<PetTypeIndex, PetTapColumn>((type, i) => PetTab(tabs, type)));
 
             // The pet tab: the sub-button that opens the panel, and the row the owned pets' columns go in.
-            Button open = Build.Button("PetPanelButton", g.SubButtons[1], pm, "SetInformationPanel", true);
-            pm.PetPanelTapImage = Build.Image("PetPanelTapImage", open.transform, 0, 0, 100, 100, "plus").transform;
+            Button open = Build.Button("PetPanelButton", g.SubButtons[1], pm, "SetInformationPanel", true, 0, 0, 200, 80);
+            pm.PetPanelTapImage = Build.Image("PetPanelTapImage", open.transform, 0, 0, 80, 80, "plus").transform;
             pm.SubButtonHead = g.SubButtonHead;
-            RectTransform columnHead = Build.UI("PetColumnHead", g.Tabs[1], 0, 0, 0, 650);
+            RectTransform columnHead = Build.UI("PetColumnHead", g.Tabs[1], 0, 0, 0, 420);
             var grid = columnHead.Add<GridLayoutGroup>();
-            grid.cellSize = new Vector2(256, 650);
+            grid.cellSize = new Vector2(256, 420);
             grid.spacing = new Vector2(20, 0);
             columnHead.Add<AutoGridSizing>();
             pm.ColumnHead = columnHead;
@@ -179,19 +179,19 @@ namespace GamePlayer
         /// <summary>The pet tab's column (MainPetColumn), with its upgrade button wired for tap and hold.</summary>
         static Transform PetColumnPrefab()
         {
-            RectTransform rect = Build.UI("PetColumn", null, 0, 0, 256, 650);
+            RectTransform rect = Build.UI("PetColumn", null, 0, 0, 256, 420);
             rect.gameObject.IsPrefab = true;
             var column = rect.Add<MainPetColumn>();
-            column.NameText = Build.Text("PetNameText", rect, "", 0, 580, 256);
-            column.LevelText = Build.Text("PetLevelText", rect, "", 0, 520, 256);
+            column.NameText = Build.Text("PetNameText", rect, "", 0, 375, 256, 40);
+            column.LevelText = Build.Text("PetLevelText", rect, "", 0, 335, 256, 40);
             column.StarsTransform = new RectTransform[5];
-            for (int i = 0; i < 5; i++) column.StarsTransform[i] = Build.Image("Star" + i, rect, 20 + 44 * i, 470, 40, 40, "star").rectTransform;
-            column.HeadImage = Build.Image("Head", rect, 78, 300);
+            for (int i = 0; i < 5; i++) column.StarsTransform[i] = Build.Image("Star" + i, rect, 20 + 44 * i, 290, 40, 40, "star").rectTransform;
+            column.HeadImage = Build.Image("Head", rect, 78, 180);
             column.FaceImage = Build.Image("Face", column.HeadImage.transform);
-            column.DamageText = Build.Text("PetDamageText", rect, "", 0, 200, 256);
-            column.ButtonImage = Build.Image("ButtonBox", rect, 0, 0, 256, 150, "button");
+            column.DamageText = Build.Text("PetDamageText", rect, "", 0, 130, 256, 40);
+            column.ButtonImage = Build.Image("ButtonBox", rect, 0, 0, 256, 120, "button");
             column.CostText = Build.Text("PetCostText", column.ButtonImage.transform, "", 0, 40, 256);
-            column.myButton = Build.Button("PetColumnButton", rect, column, "DoUpgrade", null, 0, 0, 256, 150);
+            column.myButton = Build.Button("PetColumnButton", rect, column, "DoUpgrade", null, 0, 0, 256, 120);
             Build.Hold(column.myButton, column, "OnButtonPressing", "OnButtonUp");
             return rect;
         }

@@ -69,19 +69,21 @@ namespace GamePlayer
             BuildCoins(g);
         }
 
-        /// <summary>A floor: background, ground on layer 11, torches and the swipe hint.</summary>
+        /// <summary>A floor: background, ground on layer 11, torches and the swipe hint. The ground's top is 5.5 below
+        /// the floor's origin, so that after StageManager's camera reset it is at y = -1, where the game's own code
+        /// puts it (the nova line, the witcher's hits, the pets' spawns).</summary>
         static GameObject Floor(string name)
         {
             GameObject floor = Build.Prefab(name);
             var arch = floor.Add<StageArchitecture>();
             SpriteRenderer background = Build.SpriteObj("BackGroundImage", floor.transform, 0, 0, "floor_background");
-            GameObject ground = Build.Obj("GroundCollider", floor.transform, 0, -0.5f, Enums.LAYER_GROUND);
-            // Thick and wide, its top at the floor's height, so what falls onto it from far above still lands.
+            GameObject ground = Build.Obj("GroundCollider", floor.transform, 0, -6f, Enums.LAYER_GROUND);
+            // Thick and wide, so what falls onto it from far above still lands.
             Build.Box(ground, 40, 10, false, 0, -4.5f);
-            arch.FloorText = Build.WorldText("FloorText", floor.transform, "", -4.5f, -0.5f);
+            arch.FloorText = Build.WorldText("FloorText", floor.transform, "", -4.5f, -6f);
             Torch MakeTorch(string torchName, TorchType type, float x)
             {
-                var torch = Build.SpriteObj(torchName, floor.transform, x, 3, "torch").Add<Torch>();
+                var torch = Build.SpriteObj(torchName, floor.transform, x, -2.5f, "torch").Add<Torch>();
                 torch.myType = type;
                 torch.myParticleSys = new[] { Build.Particles("Fire", torch.transform), Build.Particles("Sparks", torch.transform) };
                 Build.SpriteObj("Light", torch.transform, 0, 0.3f, "torch_light").Add<LightHandler>();
@@ -96,8 +98,8 @@ namespace GamePlayer
                 arch.CoinTorches[i] = MakeTorch("CoinTorch" + i, TorchType.COIN, -4.5f + 1.1f * i);
                 arch.EXPTorches[i] = MakeTorch("EXPTorch" + i, TorchType.EXP, -4.5f + 1.1f * i);
             }
-            arch.Renders = new[] { background, Build.SpriteObj("Ground", floor.transform, 0, -0.5f, "floor_ground") };
-            GameObject hint = Build.Obj("SwipeTutorial", floor.transform, 0, 4);
+            arch.Renders = new[] { background, Build.SpriteObj("Ground", floor.transform, 0, -6f, "floor_ground") };
+            GameObject hint = Build.Obj("SwipeTutorial", floor.transform, 0, -1.5f);
             hint.Add<TrailRenderer>();
             arch.TutorialObject = hint.Add<SwipeTutorialObjects>();
             return floor;

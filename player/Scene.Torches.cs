@@ -21,14 +21,14 @@ namespace GamePlayer
             for (int i = 0; i < 11; i++)
             {
                 var type = (TorchType)i;
-                RectTransform slot = Build.UI("Slot" + i, tab, i / 6 * 540, 590 - i % 6 * 110, 540, 110);
-                var row = Build.UI("Torch_" + type, slot, 0, 0, 540, 110).Add<MainTorchColumn>();
+                RectTransform slot = Build.UI("Slot" + i, tab, i / 6 * 540, 360 - i % 6 * 70, 540, 70);
+                var row = Build.UI("Torch_" + type, slot, 0, 0, 540, 70).Add<MainTorchColumn>();
                 row.myType = type;
-                row.NameText = Build.Text("NameText", row.transform, type.ToString(), 0, 60, 200, 40);
-                row.LevelText = Build.Text("LevelText", row.transform, "", 0, 10, 150, 40);
-                row.InfoText = Build.Text("InfoText", row.transform, "", 160, 10, 200, 40);
-                row.CostText = Build.Text("CostText", row.transform, "", 380, 80, 150, 30);
-                row.myButton = Build.Button("TorchButton_" + type, row.transform, row, nameof(MainTorchColumn.DoPurchase), null, 380, 5, 150, 70);
+                row.NameText = Build.Text("NameText", row.transform, type.ToString(), 0, 35, 200, 35);
+                row.LevelText = Build.Text("LevelText", row.transform, "", 0, 0, 150, 35);
+                row.InfoText = Build.Text("InfoText", row.transform, "", 160, 0, 200, 35);
+                row.CostText = Build.Text("CostText", row.transform, "", 380, 45, 150, 25);
+                row.myButton = Build.Button("TorchButton_" + type, row.transform, row, nameof(MainTorchColumn.DoPurchase), null, 380, 3, 150, 40);
                 row.ButtonImage = row.myButton.image;
                 Build.Hold(row.myButton, row, nameof(MainTorchColumn.OnButtonPressing), nameof(MainTorchColumn.OnButtonUp));
                 torches.MainTorchColumnList.Add(row);

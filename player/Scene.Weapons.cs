@@ -39,7 +39,7 @@ namespace GamePlayer
             weapons.EquipButtonNonEquipSprite = Build.Sprite("equip_nonequip");
             weapons.EquipButtonEquipSprite = Build.Sprite("equip_equip");
             weapons.WeaponTapHead = g.Tabs[0];
-            weapons.WeaponGridRect = Build.UI("WeaponGrid", g.Tabs[0], 0, 0, 276 * 25, 700);
+            weapons.WeaponGridRect = Build.UI("WeaponGrid", g.Tabs[0], 0, 0, 276 * 25, 430);
             weapons.WeaponObjectTransform = weapons.WeaponGridRect;
             foreach (WeaponType type in Enum.GetValues(typeof(WeaponType)))
                 weapons.WeaponColumnsList.Add(WeaponColumn(weapons.WeaponGridRect, type));
@@ -57,21 +57,21 @@ namespace GamePlayer
         /// the column itself.</summary>
         static MainWeaponColumn WeaponColumn(Transform grid, WeaponType type)
         {
-            Image box = Build.Image("WeaponColumn_" + type, grid, 276 * (int)type, 20, 260, 660, "box_enable");
+            Image box = Build.Image("WeaponColumn_" + type, grid, 276 * (int)type, 10, 260, 410, "box_enable");
             var column = box.Add<MainWeaponColumn>();
             column.myType = type;
             column.BoxImage = box;
-            column.IconImage = Build.Image("Icon", box.transform, 55, 420, 150, 150, "sword_" + type);
-            column.NameText = Build.Text("NameText", box.transform, "", 10, 590, 240);
-            column.LevelText = Build.Text("LevelText", box.transform, "", 10, 360, 240);
-            column.DamageText = Build.Text("DamageText", box.transform, "", 10, 300, 240);
-            column.UnlockText = Build.Text("UnlockText", box.transform, "", 10, 200, 240, 100);
-            column.ButtonImage = Build.Image("ButtonImage", box.transform, 20, 20, 220, 120, "button_enable");
-            column.myButton = Build.Button("Upgrade_" + type, box.transform, column, nameof(MainWeaponColumn.DoUpgrade), null, 20, 20, 220, 120);
+            column.IconImage = Build.Image("Icon", box.transform, 80, 255, 100, 100, "sword_" + type);
+            column.NameText = Build.Text("NameText", box.transform, "", 10, 365, 240, 40);
+            column.LevelText = Build.Text("LevelText", box.transform, "", 10, 215, 240, 40);
+            column.DamageText = Build.Text("DamageText", box.transform, "", 10, 175, 240, 40);
+            column.UnlockText = Build.Text("UnlockText", box.transform, "", 10, 130, 240, 80);
+            column.ButtonImage = Build.Image("ButtonImage", box.transform, 20, 10, 220, 80, "button_enable");
+            column.myButton = Build.Button("Upgrade_" + type, box.transform, column, nameof(MainWeaponColumn.DoUpgrade), null, 20, 10, 220, 80);
             Build.Hold(column.myButton, column, nameof(MainWeaponColumn.OnButtonPressing), nameof(MainWeaponColumn.OnButtonUp));
-            column.CostText = Build.Text("CostText", box.transform, "", 40, 150, 180);
-            column.EquipButton = Build.Button("Equip_" + type, box.transform, null, null, null, 20, 20, 220, 120);
-            Build.Text("EquipText", column.EquipButton.transform, "EQUIP", 20, 30, 180);
+            column.CostText = Build.Text("CostText", box.transform, "", 40, 95, 180, 40);
+            column.EquipButton = Build.Button("Equip_" + type, box.transform, null, null, null, 20, 10, 220, 80);
+            Build.Text("EquipText", column.EquipButton.transform, "EQUIP", 20, 10, 180);
             return column;
         }
     }

@@ -16,9 +16,9 @@ namespace GamePlayer
         public RectTransform Main;
         /// <summary>The top bar (y 1650..1920): gold, level, stage; room for small buttons at its right.</summary>
         public RectTransform Top;
-        /// <summary>Each tab's panel (a TogglePanels, 1080 x 700 at y 150), in TogglePanelTypes order.</summary>
+        /// <summary>Each tab's panel (a TogglePanels, 1080 x 430 at y 100), in TogglePanelTypes order.</summary>
         public RectTransform[] Tabs;
-        /// <summary>UIManager.SubButtonHead's children (y 860), one per tab; a tab's own buttons above its panel go inside.</summary>
+        /// <summary>UIManager.SubButtonHead's children (y 540), one per tab; a tab's own buttons above its panel go inside.</summary>
         public RectTransform[] SubButtons;
         public Transform SubButtonHead;
         /// <summary>UIManager.ToggleHead: the five tab buttons; child 2 is the bag tab.</summary>

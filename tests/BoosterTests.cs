@@ -57,7 +57,7 @@ public class BoosterTests
         Assert.DoesNotContain("RedPotionButton", game.Screen());
         Assert.Contains("OnBuff", AudioSource.Heard);
         var before = BlockHP();
-        game.Do(SwipeRow(1229));
+        game.Do(SwipeRow(690));
         Assert.NotEmpty(Losses(before));
         Assert.All(Losses(before), loss => Assert.Equal(2 * damage, loss));
 
@@ -67,7 +67,7 @@ public class BoosterTests
         Assert.DoesNotContain("RedLeftTimeText", game.Screen());
         Assert.Contains("BuffEnd", AudioSource.Heard);
         before = BlockHP();
-        game.Do(SwipeRow(1327));
+        game.Do(SwipeRow(788));
         Assert.NotEmpty(Losses(before));
         Assert.All(Losses(before), loss => Assert.Equal(damage, loss));
     }
@@ -103,7 +103,7 @@ public class BoosterTests
     public void TheYellowPotionDoublesACoinsGold()
     {
         var game = TestGame.Start().Do("wait 3", "click Tab_BOOSTER", "click YellowPotionButton");
-        game.Do(SwipeRow(1229), SwipeRow(1229), SwipeRow(1229), "wait 2");
+        game.Do(SwipeRow(690), SwipeRow(690), SwipeRow(690), "wait 2");
 
         int broken = MissionManager.Inst.GetCurrent(MissionType.BREAK_BLOCK_ALL);
         Assert.True(broken > 0);

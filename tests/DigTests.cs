@@ -10,9 +10,9 @@ public class DigTests
     [Fact]
     public void SwipesBreakTheBottomRowForGoldEXPAndOre()
     {
-        TestGame game = TestGame.Start().Do("wait 3", "swipe 50 1240 1050 1240");
+        TestGame game = TestGame.Start().Do("wait 3", "swipe 50 690 1050 690");
         Assert.Contains("HP: 2", game.Screen());
-        game.Do("swipe 50 1240 1050 1240", "swipe 50 1240 1050 1240", "wait 1");
+        game.Do("swipe 50 690 1050 690", "swipe 50 690 1050 690", "wait 1");
 
         int broken = PlayerPrefs.GetInt("TOTAL_BREAK_BLOCK");
         Assert.InRange(broken, 6, 10);
@@ -25,9 +25,9 @@ public class DigTests
     [Fact]
     public void AShortDragOrASwipeBehindAPanelDoesNoDamage()
     {
-        TestGame game = TestGame.Start().Do("wait 3", "swipe 500 1240 530 1240");
+        TestGame game = TestGame.Start().Do("wait 3", "swipe 500 690 530 690");
         SettingManager.Inst.SetSettingPanel(true);
-        game.Do("swipe 50 1240 1050 1240");
+        game.Do("swipe 50 690 1050 690");
         Assert.DoesNotContain("HP:", game.Screen());
     }
 
@@ -50,7 +50,7 @@ public class DigTests
         PlayerPrefs.SetInt("MaxStage", 160);
         PlayerPrefs.SetInt("WEAPON_LEVELS0", 40000);
         PlayerPrefs.Save();
-        game.Restart().Do("wait 3", "swipe 50 1240 1050 1240", "wait 2");
+        game.Restart().Do("wait 3", "swipe 50 690 1050 690", "wait 2");
 
         int broken = PlayerPrefs.GetInt("TOTAL_BREAK_BLOCK");
         Assert.InRange(broken, 20, 50);

@@ -26,7 +26,7 @@ public class MissionTests
         MissionManager missions = MissionManager.Inst;
         Assert.False(missions.DotImage.enabled);
 
-        game.Do("swipe 100 1229 1000 1229", "swipe 100 1229 1000 1229", "swipe 100 1229 1000 1229");
+        game.Do("swipe 100 690 1000 690", "swipe 100 690 1000 690", "swipe 100 690 1000 690");
         int broken = missions.GetCurrent(MissionType.BREAK_BLOCK_ALL);
         Assert.True(broken >= 500);
         Assert.Equal(broken, ObscuredPrefs.GetInt("TOTAL_BREAK_BLOCK"));
@@ -110,7 +110,7 @@ public class MissionTests
         var game = TestGame.Start().Do("wait 3");
         Assert.True(StageManager.Inst.CurrentArchitecture.TutorialObject.gameObject.activeInHierarchy);
 
-        game.Do("swipe 500 600 520 600");
+        game.Do("swipe 500 1300 520 1300");
         Assert.False(StageManager.Inst.CurrentArchitecture.TutorialObject.gameObject.activeInHierarchy);
         Assert.True(TutorialManager.Inst.Clear_MainSwipe);
 

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -54,11 +55,10 @@ public class PetTests
         Assert.True(DataManager.GOLD >= gold);
     }
 
-    static long BlocksHP()
-    {
-        FieldInfo hp = typeof(Enemy).GetField("CurrentHP", BindingFlags.Instance | BindingFlags.NonPublic);
-        return StageManager.Inst.CurrentSpawnedBlockHead.BlockList.Where(b => b.isAlive).Sum(b => (long)(ObscuredLong)hp.GetValue(b));
-    }
+    static long HP(Enemy block) =>
+        (long)(ObscuredLong)typeof(Enemy).GetField("CurrentHP", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(block);
+
+    static long BlocksHP() => StageManager.Inst.CurrentSpawnedBlockHead.BlockList.Where(b => b.isAlive).Sum(HP);
 
     [Theory]
     [InlineData(PetTypeIndex.MINER_1)]
@@ -72,6 +72,30 @@ public class PetTests
         long before = BlocksHP();
         game.Do("wait 4");
         Assert.True(BlocksHP() < before);
+    }
+
+    [Fact]
+    public void ANovaPetHitsSeveralBlocksOfTheBottomRowAtOnce()
+    {
+        // Stage 151's blocks outlast every hit; the Dracula's skill is NOVA.
+        TestGame game = TestGame.Start();
+        UnityEngine.PlayerPrefs.SetInt("MaxStage", 150);
+        UnityEngine.PlayerPrefs.SetInt("PET_LEVELS" + (int)PetTypeIndex.DRACULA_1, 1);
+        UnityEngine.PlayerPrefs.Save();
+        game = game.Restart().Do("wait 3");
+        Enemy[] bottom = StageManager.Inst.CurrentSpawnedBlockHead.BlockList.Where(b => b.GetMyPosition().y < 0).ToArray();
+        long[] HPs() => bottom.Select(HP).ToArray();
+
+        // Sampled every 0.1 s: a melee hit lowers one block, the nova the whole row.
+        int most = 0;
+        for (int i = 0; i < 250 && most < 3; i++)
+        {
+            long[] before = HPs();
+            game.Do("wait 0.1");
+            most = Math.Max(most, HPs().Where((h, b) => h < before[b]).Count());
+        }
+        Assert.True(most >= 3);
+        Assert.Contains("Nova", UnityEngine.AudioSource.Heard);
     }
 
     [Fact]

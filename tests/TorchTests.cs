@@ -18,7 +18,7 @@ public class TorchTests
         Assert.Equal(1, ObscuredPrefs.GetInt("TORCH_LEVELS0"));
         Assert.Contains("Torch_COIN/InfoText: 200/BLOCK", game.Screen());
 
-        game.Do("swipe 100 1229 980 1229", "swipe 980 1229 100 1229", "swipe 100 1229 980 1229", "wait 2");
+        game.Do("swipe 100 690 980 690", "swipe 980 690 100 690", "swipe 100 690 980 690", "wait 2");
         int broken = ObscuredPrefs.GetInt("TOTAL_BREAK_BLOCK");
         Assert.True(broken > 0);
         Assert.Equal(10000L + 200 * broken, (long)DataManager.GOLD);
