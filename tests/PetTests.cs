@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
 using Xunit;
 
 /// <summary>The pet job (issue 6): mixing, upgrading, pets fighting, and the rules behind them.</summary>
@@ -79,9 +80,9 @@ public class PetTests
     {
         // Stage 151's blocks outlast every hit; the Dracula's skill is NOVA.
         TestGame game = TestGame.Start();
-        UnityEngine.PlayerPrefs.SetInt("MaxStage", 150);
-        UnityEngine.PlayerPrefs.SetInt("PET_LEVELS" + (int)PetTypeIndex.DRACULA_1, 1);
-        UnityEngine.PlayerPrefs.Save();
+        PlayerPrefs.SetInt("MaxStage", 150);
+        PlayerPrefs.SetInt("PET_LEVELS" + (int)PetTypeIndex.DRACULA_1, 1);
+        PlayerPrefs.Save();
         game = game.Restart().Do("wait 3");
         Enemy[] bottom = StageManager.Inst.CurrentSpawnedBlockHead.BlockList.Where(b => b.GetMyPosition().y < 0).ToArray();
         long[] HPs() => bottom.Select(HP).ToArray();
@@ -95,7 +96,7 @@ public class PetTests
             most = Math.Max(most, HPs().Where((h, b) => h < before[b]).Count());
         }
         Assert.True(most >= 3);
-        Assert.Contains("Nova", UnityEngine.AudioSource.Heard);
+        Assert.Contains("Nova", AudioSource.Heard);
     }
 
     [Fact]
