@@ -117,11 +117,12 @@ public class BlockGroup : MonoBehaviour
             // block.
             currentMyChilds[i].AddToNearby(ref nearbyTest);
 
-            // The first cluster stays in this group; each later cluster is handed to a new group
-            // and pushed away from this centre.
+            // The first cluster stays in this group; each later cluster is handed to a new group,
+            // leaves this group's list and is pushed away from this centre.
             if (CurrentGroupCount > 0)
             {
                 BlockGroup newGroup = GroupHead.SetGroupForce(nearbyTest);
+                currentMyChilds.RemoveAll(nearbyTest.Contains);
                 newGroup.DoForce(MyCenter);
             }
             CurrentGroupCount++;
@@ -156,19 +157,20 @@ public class BlockGroup : MonoBehaviour
 
     public void DoForce(Vector2 TargetPos)
     {
-        // The sign of the torque and the impulse depends on which side of the old centre this
-        // piece lies, so pieces spin and fly apart.
+        // The sign of the torque depends on which side of the old centre this piece lies, so
+        // pieces spin apart. A new piece has had no Update yet, so its centre is taken here.
+        MyCenter = GetBlocksCenterPos();
         bool dir = TargetPos.x > MyCenter.x;
 
         float myMass = myRig.mass;
 
-        // The impulse scales with the distance from the split point times 1.25 and with mass, so
-        // heavier pieces still move.
+        // The impulse points away from the split point, scales with the distance from it times
+        // 1.25 and with mass, so heavier pieces still move.
         Vector2 DirectionForce = (GetBlocksCenterPos() - TargetPos) * 1.25f;
 
         myRig.AddTorque((dir ? myMass : -myMass) * 20);
 
-        myRig.AddForce(DirectionForce * (dir ? myMass : -myMass), ForceMode2D.Impulse);
+        myRig.AddForce(DirectionForce * myMass, ForceMode2D.Impulse);
     }
     #endregion
 

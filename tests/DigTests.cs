@@ -107,4 +107,33 @@ public class DigTests
         Assert.True(head.myGroups.All(g => g.GetComponent<Rigidbody2D>() != null));
         Assert.NotEqual(head.myGroups[0].GetBlocksCenterPos().x < 5, head.myGroups[1].GetBlocksCenterPos().x < 5);
     }
+
+    [Fact]
+    public void ABlockJoiningThreePartsSplitsItsGroupInThreeThatFlyApart()
+    {
+        TestGame game = TestGame.Start().Do("wait 3");
+        BlockHead head = StageManager.Inst.CurrentSpawnedBlockHead;
+        float centre = head.myGroups[0].GetBlocksCenterPos().x;
+        float[] columns = head.BlockList.Select(b => b.myDefaultLocalPos.x).Distinct().OrderBy(x => x).ToArray();
+        float bottom = head.BlockList.Min(b => b.myDefaultLocalPos.y);
+        bool At(Enemy b, int column) => b.myDefaultLocalPos.x == columns[column];
+        foreach (Enemy block in head.BlockList.Where(b => (At(b, 2) || At(b, 4)) && b.myDefaultLocalPos.y > bottom))
+            block.TakeDamage(1000);
+        Assert.Single(head.myGroups);
+
+        // The bottom block between the two emptied columns is all that joins the three parts.
+        head.BlockList.Single(b => At(b, 3) && b.myDefaultLocalPos.y == bottom).TakeDamage(1000);
+        Assert.Equal(3, head.myGroups.Count);
+        float Own(BlockGroup group) => Alive().Where(b => b.transform.parent == group.transform).Average(b => b.GetMyPosition().x);
+        foreach (BlockGroup group in head.myGroups) Assert.Equal(Own(group), group.GetBlocksCenterPos().x, 3);
+
+        // Each new piece flies away from the old centre and tips outward.
+        game.Do("wait 0.1");
+        foreach (BlockGroup group in head.myGroups.Skip(1))
+        {
+            Rigidbody2D body = group.GetComponent<Rigidbody2D>();
+            Assert.Equal(Own(group) > centre, body.velocity.x > 0);
+            Assert.Equal(Own(group) > centre, body.angularVelocity < 0);
+        }
+    }
 }
