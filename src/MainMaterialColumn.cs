@@ -105,9 +105,8 @@ public class MainMaterialColumn : MonoBehaviour
         int Count = GetCount();
         if (isBuyColumn)
         {
-            // Buying needs strictly more than the cost, so holding exactly MyCost leaves the
-            // button hidden.
-            result = Count > MyCost;
+            // Buying needs at least the cost, so holding exactly MyCost shows the button.
+            result = Count >= MyCost;
         }
         else
         {

@@ -15,10 +15,10 @@ public class BagTests
     public void BuyingABoxSpendsOresAndAddsTheBox()
     {
         var game = TestGame.Start().Do("wait 3");
-        DataManager.GetMaterial(MaterialTypes.STONE, 1500);
+        DataManager.GetMaterial(MaterialTypes.STONE, 1000);
         game.Do("click Tab_BAG", "click BuyBox_STONE");
 
-        Assert.Equal(500, Count(MaterialTypes.STONE));
+        Assert.Equal(0, Count(MaterialTypes.STONE));
         Assert.Equal(2, Count(MaterialTypes.BOX_WOOD));
         Assert.Equal(1, ObscuredPrefs.GetInt("TOTAL_BOX_PURCHASE_COUNT"));
         Assert.Contains("BoxRow_BOX_WOOD/CountText: x2", game.Screen());
