@@ -76,6 +76,8 @@ public class ADSManager : MonoBehaviour
 
     private void Awake()
     {
+        // A second copy, from a later load of its scene, removes itself before it subscribes.
+        if (Inst != null) { Destroy(gameObject); return; }
         Inst = this;
         GameManager.OnJoinMain += OnJoinMain;
         // Survives scene loads, so the UI references go stale and are refetched from
@@ -124,16 +126,16 @@ public class ADSManager : MonoBehaviour
 
         #endregion
 
-        // Every buff indicator and the EXP button start hidden, and the EXP countdown restarts at
-        // its full 180 seconds.
-        RedLeftTimeText.enabled = false;
-        GreenLeftTimeText.enabled = false;
-        YellowLeftTimeText.enabled = false;
+        // The buff indicators show only the buffs still running, the EXP button starts hidden, and
+        // the EXP countdown restarts at its full 180 seconds.
+        RedLeftTimeText.enabled = DamageBuff;
+        GreenLeftTimeText.enabled = PetBuff;
+        YellowLeftTimeText.enabled = GoldBuff;
 
-        PetBuffImage.gameObject.SetActive(false);
-        DamageBuffImage.gameObject.SetActive(false);
-        GoldBuffImage.gameObject.SetActive(false);
-        FreeEXPButton.gameObject.SetActive(false);
+        PetBuffImage.gameObject.SetActive(PetBuff);
+        DamageBuffImage.gameObject.SetActive(DamageBuff);
+        GoldBuffImage.gameObject.SetActive(GoldBuff);
+        SetEXP(false);
 
         EXPCurrentTime = EXPMaxTime;
 

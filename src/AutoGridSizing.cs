@@ -24,8 +24,8 @@ public class AutoGridSizing : MonoBehaviour {
         FindNull();
         int Columns = myTransform.childCount;
         // Width covers every child plus the gaps between them, e.g. 3 cells of 100 with spacing 10
-        // give 320; the row height is left unchanged.
-        float GridWidth = (GridCellSize.x * Columns) + (GridSpacing * (Columns - 1));
+        // give 320, and no child gives 0; the row height is left unchanged.
+        float GridWidth = (GridCellSize.x * Columns) + (GridSpacing * Mathf.Max(Columns - 1, 0));
         myRect.sizeDelta = new Vector2(GridWidth, myRect.sizeDelta.y);
     }
 

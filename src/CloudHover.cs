@@ -12,6 +12,11 @@ public class CloudHover : MonoBehaviour
     private Transform myTransform;
 
     /// <summary>
+    /// The bob of the current enable, killed on disable so enables do not pile sequences up.
+    /// </summary>
+    private Sequence seq;
+
+    /// <summary>
     /// 초기 설정 함수
     /// </summary>
     private void Awake()
@@ -28,7 +33,7 @@ public class CloudHover : MonoBehaviour
         float dist = Random.Range(0.1f, 0.2f);
 
         // 시퀀스 설정
-        Sequence seq = DOTween.Sequence();
+        seq = DOTween.Sequence();
 
         if (rnd.Equals(0))
         {
@@ -48,5 +53,10 @@ public class CloudHover : MonoBehaviour
         // Each leg takes 3 to 5 seconds, and with Yoyo loops the sequence runs forward and back
         // forever, so each cloud keeps its own speed and height.
         seq.SetLoops(-1, LoopType.Yoyo);
+    }
+
+    private void OnDisable()
+    {
+        seq.Kill();
     }
 }

@@ -79,6 +79,12 @@ public class CoinManager : MonoBehaviour
         #endregion
     }
 
+    // The events are static and outlive this scene, so they must let go of it.
+    private void OnDestroy()
+    {
+        GameManager.OnJoinMain -= OnJoinMain;
+    }
+
     private void Start()
     {
         // Index 2 of UIManager's toggle arrays is taken as the material/bag toggle; reordering
@@ -246,7 +252,7 @@ public class CoinManager : MonoBehaviour
         // new value and position.
         CoinArray[CoinIndex].SetEnable(GetCost(), pos);
         CoinIndex++;
-        if (CoinIndex >= CoinArray.Length - 1) CoinIndex = 0;
+        if (CoinIndex >= CoinArray.Length) CoinIndex = 0;
     }
 
     public int GetCost()

@@ -40,6 +40,8 @@ public class InappManager : MonoBehaviour, IStoreListener
     // Awake is called when the script instance is being loaded.
     private void Awake ( )
     {
+        // A second copy, from a later load of its scene, removes itself before it subscribes.
+        if (Inst != null) { Destroy(gameObject); return; }
         Inst = this ;
         GameManager.OnJoinMain += OnJoinMain ;
         // Must persist so the asynchronous IAP initialization and purchase callbacks reach a
@@ -73,8 +75,8 @@ public class InappManager : MonoBehaviour, IStoreListener
       float OriginalScaleTime = 0.6f;
       float FadeTime = 1f ;
 
-      // Each join builds a new sequence without killing the previous one, so earlier sequences
-      // keep their references.
+      // Each join kills the previous sequence and builds a new one on the scene's button.
+      NoADSButtonSequence?.Kill();
       NoADSButtonSequence = DOTween.Sequence();
 
       NoADSButtonSequence.Append(NoADSButtonRect.DOScale(Vector3.one * 1.15f , OriginalScaleTime).SetEase(Ease.OutSine));

@@ -99,6 +99,13 @@ public class LevelManager : MonoBehaviour
 
 
     }
+
+    // The events are static and outlive this scene, so they must let go of it.
+    private void OnDestroy()
+    {
+        GameManager.OnJoinMain -= OnJoinMain;
+    }
+
     private void OnJoinMain()
     {
         TargetFillAmount = 0 ;

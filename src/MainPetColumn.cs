@@ -43,6 +43,12 @@ public class MainPetColumn : MonoBehaviour
         myTransform = transform;
     }
 
+    // The events are static and outlive this scene, so they must let go of it.
+    void OnDestroy()
+    {
+        GameManager.OnGetCoin -= DoGraphics;
+    }
+
     private void Start()
     {
         NameText.text = GetInfo().PetName;

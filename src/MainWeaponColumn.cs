@@ -51,6 +51,13 @@ public class MainWeaponColumn : MonoBehaviour
         INDEX = (int)myType;
     }
 
+    // The events are static and outlive this scene, so they must let go of it.
+    private void OnDestroy()
+    {
+        GameManager.OnGetCoin -= SetGraphics;
+        GameManager.OnStageSuccess -= OnStageSuccess;
+    }
+
     private void Start()
     {
         EquipButton.onClick.AddListener(() => { DoEquipOnMain(); });

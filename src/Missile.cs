@@ -53,7 +53,7 @@ public class Missile : MonoBehaviour
     {
         // Clears leftover motion so the pooled missile starts still on its next spawn.
         myRig.velocity = Vector2.zero;
-        myRig.angularDrag = 0f;
+        myRig.angularVelocity = 0f;
     }
 
     /// <summary>

@@ -88,6 +88,15 @@ public class MissionManager : MonoBehaviour
         PLAYTIME = ObscuredPrefs.HasKey(DB_PLAYTIME) ? ObscuredPrefs.GetInt(DB_PLAYTIME) : 0;
     }
 
+    // The events are static and outlive this scene, so they must let go of it.
+    private void OnDestroy()
+    {
+        GameManager.OnJoinMain -= OnJoinMain;
+        GameManager.OnAddPet -= OnAddPet;
+        GameManager.OnUpgradeWeapon -= OnUpgradeWeapon;
+        GameManager.OnStageSuccess -= OnStageSuccess;
+    }
+
 
 
     /// <summary>
@@ -186,11 +195,12 @@ public class MissionManager : MonoBehaviour
                 ObscuredPrefs.SetInt(DB_PLAYTIME, PLAYTIME);
                 break;
         }
-        // This can only turn the dot on. A goal that is no longer complete does not clear it here;
-        // CheckDotsAll does that.
-        CheckDot(myType);
+        // While the panel is closed this can only turn the dot on. A goal that is no longer
+        // complete does not clear it here; CheckDotsAll does that. While it is open the dot stays
+        // hidden.
         if (!MissionPanelIsOn)
         {
+            CheckDot(myType);
             return;
         }
         int indType = (int)myType;

@@ -107,6 +107,8 @@ public class PET : MonoBehaviour
         ResetJumpTime();
         DoingBooster = false;
         BombAttack = false;
+        DoingTornado = false;
+        CriticalAttack = false;
         // The first skill fires after a random 10 to 20 s, so pets spawned together do not all
         // cast at once. Later cooldowns use CurrentSkillMaxtime.
         SkillCoolTime = Random.Range(10.0f, 20.0f);
@@ -117,6 +119,8 @@ public class PET : MonoBehaviour
     private void OnDespawned()
     {
         PetManager.Inst.RemoveOnPetList(this);
+        // A delayed attack still pending dies with the pet.
+        DOTween.Kill(this, false);
     }
     public void InitOnSpawn()
     {
@@ -328,8 +332,8 @@ public class PET : MonoBehaviour
 
     private void DoNinja()
     {
-        // CurrentTarget is read without a null check. DoMove returns before SkillProgress can run
-        // while no target has ever been found.
+        // The skill waits, its cooldown spent, until DoMove has found a target.
+        if (CurrentTarget == null) return;
         Vector2 dif = (CurrentTarget.GetMyPosition()) - (GetMyPosition());
         // Ninja and samurai missiles deal half the current damage, which already includes any ad
         // buff.
@@ -359,6 +363,7 @@ public class PET : MonoBehaviour
 
     private void DoSamurai()
     {
+        if (CurrentTarget == null) return;
         SoundManager.Inst.OnDoSkills(PetSkillType.SAMURAI);
         // The downward ground hit sets the missile's y. If nothing is hit, ray.point is zero and y
         // becomes 0.
@@ -510,7 +515,7 @@ public class PET : MonoBehaviour
                 if (DoingTornado)
                     DoAttack();
                 else
-                    DOVirtual.DelayedCall(CurrentMaxAttackSpeed, () => { DoAttack(); });
+                    DOVirtual.DelayedCall(CurrentMaxAttackSpeed, () => { DoAttack(); }).SetTarget(this);
             }
             if (!DoingTornado)
                 myRig.velocity *= 0.97f;

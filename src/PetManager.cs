@@ -108,6 +108,16 @@ public class PetManager : MonoBehaviour
         TapImageAnimation.Pause();
     }
 
+    // The events are static and outlive this scene, so they must let go of it.
+    void OnDestroy()
+    {
+        GameManager.OnAddPet -= OnAddPet;
+        GameManager.OnStageSuccess -= OnStageSuccess;
+        GameManager.OnJoinMain -= OnJoinMain;
+        GameManager.OnPetMixSuccess -= OnPetMixSuccess;
+        GameManager.OnGetMaterial -= OnGetMaterial;
+    }
+
     private void OnAddPet()
     {
         ResetAllColumns();

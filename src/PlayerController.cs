@@ -41,6 +41,13 @@ public class PlayerController : MonoBehaviour
             (WeaponType)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt(LastEquipName) : WeaponType.LEVEL_1;
     }
 
+    // The events are static and outlive this scene, so they must let go of it.
+    private void OnDestroy()
+    {
+        GameManager.OnJoinMain -= OnJoinMain;
+        GameManager.OnUpgradeWeapon -= OnUpgradeWeapon;
+    }
+
     /// <summary>
     /// On entering main, any sword still out is released before the equip and damage are
     /// recomputed.

@@ -25,6 +25,12 @@ public class SettingManager : MonoBehaviour
         GameManager.OnJoinMain += OnJoinMain;
     }
 
+    // The events are static and outlive this scene, so they must let go of it.
+    void OnDestroy()
+    {
+        GameManager.OnJoinMain -= OnJoinMain;
+    }
+
     private void OnJoinMain()
     {
         BGMImage.sprite = SoundManager.Inst.BGMmuted ? OffSprite : OnSprite;

@@ -56,10 +56,11 @@ public class SoundManager : MonoBehaviour {
     public AudioClip KingClip;
 
     /// <summary>
-    /// Overwrites Inst on each Awake, so a second copy in a later scene becomes the instance while
-    /// the first also persists.
+    /// A second copy, from a later load of its scene, removes itself, so the first stays the
+    /// instance that plays and mutes.
     /// </summary>
     void Awake() {
+        if (Inst != null) { Destroy(gameObject); return; }
         Inst = this;
         DontDestroyOnLoad(this.gameObject);
 

@@ -77,6 +77,13 @@ public class StageManager : MonoBehaviour {
         GameManager.OnAddTorch += OnAddTorch;
     }
 
+    // The events are static and outlive this scene, so they must let go of it.
+    void OnDestroy() {
+        GameManager.OnStageSuccess -= OnStageSuccess;
+        GameManager.OnJoinMain -= OnJoinMain;
+        GameManager.OnAddTorch -= OnAddTorch;
+    }
+
     // 메인씬으로 왔을 때
     void OnJoinMain() {
 

@@ -32,6 +32,13 @@ public class TorchManager : MonoBehaviour {
         MaxTimes = new float[System.Enum.GetValues(typeof(TorchType)).Length];
     }
 
+    // The events are static and outlive this scene, so they must let go of it.
+    void OnDestroy() {
+        GameManager.OnJoinMain -= OnJoinMain;
+        GameManager.OnGetCoin -= ResetAll;
+        GameManager.OnAddTorch -= OnAddTorch;
+    }
+
     public void OnChangeTap() {
         ResetAll();
         DoColumnAnimation();

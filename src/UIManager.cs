@@ -96,6 +96,13 @@ public class UIManager : MonoBehaviour
         }
     }
 
+    // The events are static and outlive this scene, so they must let go of it.
+    private void OnDestroy()
+    {
+        GameManager.OnJoinMain -= OnJoinMain;
+        GameManager.OnGetCoin -= OnGetCoin;
+    }
+
     public void SetLoadingEnable()
     {
         loadingPanel.SetEnable();
@@ -154,9 +161,8 @@ public class UIManager : MonoBehaviour
         CoinTextPooledList[PoolIndex].SetEnable(Cost);
         PoolIndex++;
 
-        // Wraps at Length - 1, so the last pooled text is never used; with 10 texts, indices 0 to
-        // 8 cycle.
-        if(PoolIndex >= CoinTextPooledList.Length - 1)
+        // Wraps at Length, so with 10 texts, indices 0 to 9 cycle.
+        if(PoolIndex >= CoinTextPooledList.Length)
         {
             PoolIndex = 0;
         }

@@ -9,6 +9,7 @@ public class UnityAnalyticsManager : MonoBehaviour
     /// </summary>
     private void Awake()
     {
+        if (Inst != null) { Destroy(gameObject); return; }
         Inst = this;
         DontDestroyOnLoad(gameObject);
     }
@@ -105,7 +106,7 @@ public class UnityAnalyticsManager : MonoBehaviour
 
     public void OnPurchase()
     {        
-        // Reports a fixed product and price on every call, whatever was actually bought.
-        UnityEngine.Analytics.Analytics.Transaction("com.example.digdigdig", 1, "3.99$", null, null);
+        // Reports the one product's fixed price, 3.99 in US dollars, on every call.
+        UnityEngine.Analytics.Analytics.Transaction("com.example.digdigdig", 3.99m, "USD", null, null);
     }
 }

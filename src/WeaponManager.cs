@@ -71,6 +71,12 @@ public class WeaponManager : MonoBehaviour
         DataBox = GameObject.Find("___WeaponDataBox").GetComponent<WeaponDataBox>();
     }
 
+    // The events are static and outlive this scene, so they must let go of it.
+    private void OnDestroy()
+    {
+        GameManager.OnJoinMain -= OnJoinMain;
+    }
+
     void OnJoinMain()
     {
         SetOffWeaponPanel();

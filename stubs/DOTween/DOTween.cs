@@ -208,12 +208,14 @@ namespace DG.Tweening
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween => t;
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
+        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
     }
 
     public static class TweenExtensions
     {
         public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
         public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
+        public static void Kill(this Tween t) => t.killed = true;
         public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1)
         {
             if (t.killed) return;
