@@ -558,7 +558,7 @@ public class ADSManager : MonoBehaviour
     /// </summary>
     public void OnChangeTap()
     {
-        float Delay_Count = 0.03f;
+        float Delay_Count = Enums.MainPanelAnimationDurationTime;
         float first_Delay = 0;
 
         UIManager.Inst.DoColumnEnableAnimation(FreePotionColumn.myRect, first_Delay);

@@ -134,8 +134,8 @@ public class Coin : MonoBehaviour
         if (isDespawning)
             return;
 
-        // Layer 18 is the layer that starts the fade-out.
-        if (coll.gameObject.layer.Equals(18))
+        // The reward wall's layer is the layer that starts the fade-out.
+        if (coll.gameObject.layer.Equals(Enums.LAYER_REWARDWALL))
         {
             DelayDespawn();
         }

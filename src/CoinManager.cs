@@ -157,7 +157,7 @@ public class CoinManager : MonoBehaviour
         {
             BoxColumns[i].DoGraphics();
             UIManager.Inst.DoColumnEnableAnimation(BoxColumns[i].myRect, delayCount);
-            delayCount += 0.03f;
+            delayCount += Enums.MainPanelAnimationDurationTime;
         }
     }
 

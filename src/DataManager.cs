@@ -80,20 +80,19 @@ public class DataManager : MonoBehaviour
         //<재료>
         for (int i = 0; i < Materials.Length; i++)
         {
-            // Material index 9 defaults to 1 rather than 0 when it has never been saved.
-            bool isFirstBox = i.Equals(9);
+            // The wooden box defaults to 1 rather than 0 when it has never been saved.
+            bool isFirstBox = i.Equals(Enums.MAT_BOX_WOOD);
             Materials[i] = ObscuredPrefs.HasKey(DB_Materials + i) ? ObscuredPrefs.GetInt(DB_Materials + i) : (isFirstBox) ? 1 : 0;
         }
     }
 
     public static bool ThrowBoxEnable()
     {
-        // Indices 9 to 12 are the four box slots; any of them being non-zero turns on the bag
-        // blink.
-        if ((int)Materials[9] > 0) return true;
-        if ((int)Materials[10] > 0) return true;
-        if ((int)Materials[11] > 0) return true;
-        if ((int)Materials[12] > 0) return true;
+        // Any of the four box slots being non-zero turns on the bag blink.
+        if (Materials[Enums.MAT_BOX_WOOD] > 0) return true;
+        if (Materials[Enums.MAT_BOX_IRON] > 0) return true;
+        if (Materials[Enums.MAT_BOX_SILVER] > 0) return true;
+        if (Materials[Enums.MAT_BOX_GOLD] > 0) return true;
         return false;
     }
 

@@ -336,7 +336,7 @@ public class Enemy : MonoBehaviour
         RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction, 0, StageManager.Inst.EnemyLayerMask);
         if (hit.collider != null)
         {
-            if (!hit.collider.gameObject.layer.Equals(10))
+            if (!hit.collider.gameObject.layer.Equals(Enums.LAYER_ENEMY))
                 return;
 
             Enemy e = hit.collider.GetComponent<Enemy>();

@@ -233,7 +233,7 @@ public class LevelManager : MonoBehaviour
         USER_LEVEL+= 1  ;
         ObscuredPrefs.SetInt(DB_LEVEL , USER_LEVEL) ;
 
-        if(USER_LEVEL.Equals(17) && !UIManager.ShowedRateUs) { UIManager.Inst.DoRateUs(true) ; }
+        if(USER_LEVEL.Equals(Enums.RateUsPopupLevel) && !UIManager.ShowedRateUs) { UIManager.Inst.DoRateUs(true) ; }
 
 
         // Leftover experience carries over; the button may light again at once if it still covers

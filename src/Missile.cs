@@ -150,8 +150,8 @@ public class Missile : MonoBehaviour
     /// <param name="coll">충돌 강체 변수</param>
     public void OnTriggerEnter2D(Collider2D coll)
     {
-        // Only colliders on layer 10 count; all other contacts are ignored.
-        if (!coll.gameObject.layer.Equals(10))
+        // Only colliders on the enemy layer count; all other contacts are ignored.
+        if (!coll.gameObject.layer.Equals(Enums.LAYER_ENEMY))
             return;
 
         if (myType.Equals(MissileType.PREIST_1) || myType.Equals(MissileType.PREIST_2) || myType.Equals(MissileType.PREIST_3))

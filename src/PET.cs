@@ -86,7 +86,7 @@ public class PET : MonoBehaviour
         for (int i = 0; i < rend.Length; i++)
         {
             myRenders[i] = rend[i];
-            myRenders[i].sortingLayerName = "Pets";
+            myRenders[i].sortingLayerName = Enums.PETS_LAYERNAME;
             // Child z offset becomes an order bonus: a part at local z -0.005 gets +5, so parts
             // placed nearer the camera draw on top.
             OrderLayersPow[i] = (-1) * Mathf.RoundToInt(myRenders[i].gameObject.transform.localPosition.z * 1000);

@@ -469,7 +469,7 @@ public class PetManager : MonoBehaviour
             if (PetColumnsList[i].gameObject.activeInHierarchy)
             {
                 UIManager.Inst.DoColumnEnableAnimation(PetColumnsList[i].myRect, delay);
-                delay += 0.03f;
+                delay += Enums.MainPanelAnimationDurationTime;
             }
 
         }

@@ -66,11 +66,11 @@ public class StageManager : MonoBehaviour {
         BlockFramesList.Add(dataBox.BlockFramesLast);
 
         Inst = this;
-        // Hard-codes layers 10 and 11, overriding whatever the inspector held; the staff mask is
-        // both combined.
-        EnemyLayerMask = 1 << 10;
-        GroundLayerMask = 1 << 11;
-        StaffsLayerMask = (1 << 10) | (1 << 11);
+        // Hard-codes the enemy and ground layers, overriding whatever the inspector held; the staff
+        // mask is both combined.
+        EnemyLayerMask = 1 << Enums.LAYER_ENEMY;
+        GroundLayerMask = 1 << Enums.LAYER_GROUND;
+        StaffsLayerMask = (1 << Enums.LAYER_ENEMY) | (1 << Enums.LAYER_GROUND);
 
         GameManager.OnStageSuccess += OnStageSuccess;
         GameManager.OnJoinMain += OnJoinMain;

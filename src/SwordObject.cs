@@ -58,8 +58,8 @@ public class SwordObject : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D coll)
     {
-        // Only objects on layer 10 are treated as enemies and must carry an Enemy component.
-        if (coll.gameObject.layer.Equals(10))
+        // Only objects on the enemy layer are treated as enemies and must carry an Enemy component.
+        if (coll.gameObject.layer.Equals(Enums.LAYER_ENEMY))
         {
             Enemy enemy = coll.gameObject.GetComponent<Enemy>();
             enemy.TakeDamage(Damage());

@@ -49,7 +49,7 @@ public class TorchManager : MonoBehaviour {
         for(int i = 0; i < MainTorchColumnList.Count; i++) {
             if (MainTorchColumnList[i].gameObject.activeInHierarchy) {
                 UIManager.Inst.DoColumnEnableAnimation(MainTorchColumnList[i].myRect, DelayTime);
-                DelayTime += 0.03f;
+                DelayTime += Enums.MainPanelAnimationDurationTime;
             }
         }
     }
@@ -183,7 +183,7 @@ public class TorchManager : MonoBehaviour {
     /// steps; any level outside 0 to 9 falls back to 100.
     /// </summary>
     public int GetGoldCount() {
-        int Lev = (int)DataManager.TORCH_LEVELS[0];
+        int Lev = DataManager.TORCH_LEVELS[(int)TorchType.COIN];
         int gold = 100;
 
         switch (Lev) {
@@ -226,7 +226,7 @@ public class TorchManager : MonoBehaviour {
 
     public int GetEXPCount() {
         // EXP per reward is level plus one, so level 0 still gives 1.
-        int Lev = 1 + (int)DataManager.TORCH_LEVELS[1];
+        int Lev = 1 + DataManager.TORCH_LEVELS[(int)TorchType.EXP];
         return Lev;
     }
 

@@ -91,8 +91,7 @@ public class WeaponManager : MonoBehaviour
     {
         float delay = 0;
 
-        // Same spacing as _MainColumn, one column width.
-        float slice = 276;
+        float slice = _MainColumn;
         int index = (int)PlayerController.CurrentEquip;
         int savedindex = 0;
 
@@ -122,7 +121,7 @@ public class WeaponManager : MonoBehaviour
                 if (i >= savedindex)
                 {
                     UIManager.Inst.DoColumnEnableAnimation(WeaponColumnsList[i].myRect, delay);
-                    delay += .03f;
+                    delay += Enums.MainPanelAnimationDurationTime;
                 }
             }
         }
