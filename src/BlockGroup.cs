@@ -104,7 +104,7 @@ public class BlockGroup : MonoBehaviour
 
     private void FindGroup()
     {
-        List<Enemy> nearbyTest = new List<Enemy>();
+        List<Enemy> cluster = new List<Enemy>();
 
         for (int i = 0; i < currentMyChilds.Count; i++)
         {
@@ -115,14 +115,14 @@ public class BlockGroup : MonoBehaviour
 
             // Marks and collects one connected cluster, starting from the first unchecked live
             // block.
-            currentMyChilds[i].AddToNearby(ref nearbyTest);
+            currentMyChilds[i].AddToNearby(ref cluster);
 
             // The first cluster stays in this group; each later cluster is handed to a new group,
             // leaves this group's list and is pushed away from this centre.
             if (CurrentGroupCount > 0)
             {
-                BlockGroup newGroup = GroupHead.SetGroupForce(nearbyTest);
-                currentMyChilds.RemoveAll(nearbyTest.Contains);
+                BlockGroup newGroup = GroupHead.SetGroupForce(cluster);
+                currentMyChilds.RemoveAll(cluster.Contains);
                 newGroup.DoForce(MyCenter);
             }
             CurrentGroupCount++;
@@ -146,11 +146,11 @@ public class BlockGroup : MonoBehaviour
             return;
         }
 
-        for (int i = nearbyTest.Count - 1; i >= 0; i--)
+        for (int i = cluster.Count - 1; i >= 0; i--)
         {
-            if (currentMyChilds.Contains(nearbyTest[i]))
+            if (currentMyChilds.Contains(cluster[i]))
             {
-                currentMyChilds.Remove(nearbyTest[i]);
+                currentMyChilds.Remove(cluster[i]);
             }
         }
     }
@@ -221,23 +221,23 @@ public class BlockGroup : MonoBehaviour
 
     public Vector2 GetBlocksCenterPos()
     {
-        Vector2 dirXPos = Vector2.zero;
+        Vector2 center = Vector2.zero;
 
         for (int i = 0; i < currentMyChilds.Count; i++)
         {
-            dirXPos += currentMyChilds[i].GetMyPosition();
+            center += currentMyChilds[i].GetMyPosition();
         }
 
         // An empty list divides by zero here, giving NaN coordinates.
-        dirXPos /= currentMyChilds.Count;
+        center /= currentMyChilds.Count;
 
-        return dirXPos;
+        return center;
     }
 
     public Enemy TakeCloseEnemy(Vector2 StandardPos)
     {
-        float Dist = 0;
-        Enemy RightFind = null;
+        float closestDist = 0;
+        Enemy closest = null;
 
         for (int i = 0; i < currentMyChilds.Count; i++)
         {
@@ -248,17 +248,17 @@ public class BlockGroup : MonoBehaviour
             float NewDist = Vector2.Distance(StandardPos, (currentMyChilds[i]).GetMyPosition());
             // A distance of 0 means nothing has been found yet, so a block exactly at StandardPos
             // does not hold its place as nearest. Returns null if no block is alive.
-            if (Dist.Equals(0))
+            if (closestDist.Equals(0))
             {
-                RightFind = (currentMyChilds[i]);
-                Dist = NewDist;
+                closest = (currentMyChilds[i]);
+                closestDist = NewDist;
             }
-            else if (NewDist < Dist)
+            else if (NewDist < closestDist)
             {
-                RightFind = (currentMyChilds[i]);
-                Dist = NewDist;
+                closest = (currentMyChilds[i]);
+                closestDist = NewDist;
             }
         }
-        return RightFind;
+        return closest;
     }
 }

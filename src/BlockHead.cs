@@ -155,7 +155,7 @@ public class BlockHead : MonoBehaviour
 
         int maxStageNumbers = 2000;  // 일단 2000층을 정의해둠... 2000층 이상이면 생성되는 블럭이 일정함.
 
-        float a = 0f;
+        float totalWeight = 0f;
 
 
         // 최대 스테이지에 근접할때까지 만 실행
@@ -188,15 +188,15 @@ public class BlockHead : MonoBehaviour
 
         for (int i = 0; i < matPercentages.Length; i++)
         {
-            a += matPercentages[i];
+            totalWeight += matPercentages[i];
         }
 
-        // Normalises by the sum a. With 20 blocks and weights 0.4/0.3/0.2/0.1 this gives 8, 6, 4
-        // and 2. If a is 0, InverseLerp returns 0, so every count is 0 and the fill step above
-        // uses index 0 for all blocks.
+        // Normalises by totalWeight. With 20 blocks and weights 0.4/0.3/0.2/0.1 this gives 8, 6, 4
+        // and 2. If totalWeight is 0, InverseLerp returns 0, so every count is 0 and the fill step
+        // above uses index 0 for all blocks.
         for (int i = 0; i < matCounts.Length; i++)
         {
-            matCounts[i] = Mathf.RoundToInt(MaxCount * Mathf.InverseLerp(0f, a, matPercentages[i]));
+            matCounts[i] = Mathf.RoundToInt(MaxCount * Mathf.InverseLerp(0f, totalWeight, matPercentages[i]));
         }
 
         return matCounts;

@@ -29,7 +29,7 @@ public class CloudHover : MonoBehaviour
         // A coin flip picks whether the bob starts at the top or the bottom, so clouds drift out
         // of step.
         int rnd = Random.Range(0, 2);
-        float range = Random.Range(3f, 5f);
+        float duration = Random.Range(3f, 5f);
         float dist = Random.Range(0.1f, 0.2f);
 
         // 시퀀스 설정
@@ -39,15 +39,15 @@ public class CloudHover : MonoBehaviour
         {
             myTransform.localPosition = new Vector3(0f, dist, 0f);
 
-            seq.Append(myTransform.DOLocalMoveY(-dist, range).SetEase(Ease.InOutSine));
-            seq.Append(myTransform.DOLocalMoveY(dist, range).SetEase(Ease.InOutSine));
+            seq.Append(myTransform.DOLocalMoveY(-dist, duration).SetEase(Ease.InOutSine));
+            seq.Append(myTransform.DOLocalMoveY(dist, duration).SetEase(Ease.InOutSine));
         }
         else
         {
             myTransform.localPosition = new Vector3(0f, -dist, 0f);
 
-            seq.Append(myTransform.DOLocalMoveY(dist, range).SetEase(Ease.InOutSine));
-            seq.Append(myTransform.DOLocalMoveY(-dist, range).SetEase(Ease.InOutSine));
+            seq.Append(myTransform.DOLocalMoveY(dist, duration).SetEase(Ease.InOutSine));
+            seq.Append(myTransform.DOLocalMoveY(-dist, duration).SetEase(Ease.InOutSine));
         }
 
         // Each leg takes 3 to 5 seconds, and with Yoyo loops the sequence runs forward and back

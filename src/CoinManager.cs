@@ -181,26 +181,26 @@ public class CoinManager : MonoBehaviour
     MaterialTypes BoxToMat(GachaBoxType type)
     {
         // Any box type not listed falls back to BOX_WOOD.
-        MaterialTypes tempType = MaterialTypes.BOX_WOOD;
+        MaterialTypes matType = MaterialTypes.BOX_WOOD;
         switch (type)
         {
             case GachaBoxType.WOOD:
-                tempType = MaterialTypes.BOX_WOOD;
+                matType = MaterialTypes.BOX_WOOD;
                 break;
             case GachaBoxType.IRON:
-                tempType = MaterialTypes.BOX_IRON;
+                matType = MaterialTypes.BOX_IRON;
                 break;
             case GachaBoxType.SILVER:
-                tempType = MaterialTypes.BOX_SILVER;
+                matType = MaterialTypes.BOX_SILVER;
                 break;
             case GachaBoxType.GOLD:
-                tempType = MaterialTypes.BOX_GOLD;
+                matType = MaterialTypes.BOX_GOLD;
                 break;
             default:
                 break;
         }
 
-        return tempType;
+        return matType;
     }
 
     public void OnGetMaterial(MaterialTypes type)
@@ -275,20 +275,20 @@ public class CoinManager : MonoBehaviour
     {
         // Viewport coordinates (0 to 1) are scaled by GameManager's screen size, so (0.5, 0.9) on
         // 1080x1920 gives (540, 1728).
-        Vector2 CoinimdPos = (Vector2)UICamera.WorldToViewportPoint(CoinImage.transform.position);
-        CoinimdPos.x = CoinimdPos.x * GameManager.ScreenX;
-        CoinimdPos.y = CoinimdPos.y * GameManager.ScreenY;
+        Vector2 CoinPos = (Vector2)UICamera.WorldToViewportPoint(CoinImage.transform.position);
+        CoinPos.x = CoinPos.x * GameManager.ScreenX;
+        CoinPos.y = CoinPos.y * GameManager.ScreenY;
 
-        return CoinimdPos;
+        return CoinPos;
     }
 
     Vector2 GetEXPEndPos()
     {
-        Vector2 EXPimdPos = (Vector2)UICamera.WorldToViewportPoint(EXPEndPos.transform.position);
-        EXPimdPos.x = EXPimdPos.x * GameManager.ScreenX;
-        EXPimdPos.y = EXPimdPos.y * GameManager.ScreenY;
+        Vector2 EXPPos = (Vector2)UICamera.WorldToViewportPoint(EXPEndPos.transform.position);
+        EXPPos.x = EXPPos.x * GameManager.ScreenX;
+        EXPPos.y = EXPPos.y * GameManager.ScreenY;
 
-        return EXPimdPos;
+        return EXPPos;
     }
 
     public Sprite GetMatImage(MaterialTypes type)
@@ -302,10 +302,10 @@ public class CoinManager : MonoBehaviour
     {
         // MatHoverObject[i] belongs to the material whose enum value is i + 1; value 0 has no
         // hover object and would index -1.
-        var number = (int)matType - 1;
-        var _object = EZ_PoolManager.Spawn(MatHoverObject[number], Vector2.zero, Quaternion.identity).GetComponent<MatHoverObject>();
-        _object.DoEnable(tp);
+        var index = (int)matType - 1;
+        var hoverObject = EZ_PoolManager.Spawn(MatHoverObject[index], Vector2.zero, Quaternion.identity).GetComponent<MatHoverObject>();
+        hoverObject.DoEnable(tp);
 
-        return _object;
+        return hoverObject;
     }
 }

@@ -217,9 +217,9 @@ public class DataManager : MonoBehaviour
         var petInfo = PetManager.Inst.DataBox.FindInfo(type);
         MaterialTypes matType = petInfo.MixMatType;
         int count = petInfo.MixMatCount;
-        int enumMattype = (int)matType;
-        Materials[enumMattype] -= count;
-        ObscuredPrefs.SetInt(DB_Materials + enumMattype, Materials[enumMattype]);
+        int matIndex = (int)matType;
+        Materials[matIndex] -= count;
+        ObscuredPrefs.SetInt(DB_Materials + matIndex, Materials[matIndex]);
 
         // Runs after the level increment; GetRewardPet only raises a level that is 0, so here it
         // just saves again and sends the notifications.
@@ -236,15 +236,15 @@ public class DataManager : MonoBehaviour
 
     public static void GetMaterial(MaterialTypes type, int Count)
     {
-        int number = (int)type;
+        int index = (int)type;
         // Clamped to 9999999 so that counts stay inside the limit.
-        if (Materials[number] + Count > MatCountMax)
+        if (Materials[index] + Count > MatCountMax)
         {
-            Materials[number] = MatCountMax;
+            Materials[index] = MatCountMax;
         }
         else
-        Materials[number] += Count;
-        ObscuredPrefs.SetInt(DB_Materials + number, Materials[number]);
+        Materials[index] += Count;
+        ObscuredPrefs.SetInt(DB_Materials + index, Materials[index]);
 
         CoinManager.Inst.OnGetMaterial(type);
         GameManager.OnGetMaterial();
@@ -252,9 +252,9 @@ public class DataManager : MonoBehaviour
 
     public static void UseMaterial(MaterialTypes type, int Count)
     {
-        int number = (int)type;
-        Materials[number] -= Count;
-        ObscuredPrefs.SetInt(DB_Materials + number, Materials[number]);
+        int index = (int)type;
+        Materials[index] -= Count;
+        ObscuredPrefs.SetInt(DB_Materials + index, Materials[index]);
 
         // The same refresh path as gaining is reused, so columns redraw after spending too.
         CoinManager.Inst.OnGetMaterial(type);

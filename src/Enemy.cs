@@ -314,15 +314,15 @@ public class Enemy : MonoBehaviour
     /// </summary>
     public void FindNearby()
     {
-        var RayOrigin1 = myTransform.position + -myTransform.right * RayOffset;
-        var RayOrigin2 = myTransform.position + myTransform.right * RayOffset;
-        var RayOrigin3 = myTransform.position + myTransform.up * RayOffset;
-        var RayOrigin4 = myTransform.position + -myTransform.up * RayOffset;
+        var LeftOrigin = myTransform.position + -myTransform.right * RayOffset;
+        var RightOrigin = myTransform.position + myTransform.right * RayOffset;
+        var UpOrigin = myTransform.position + myTransform.up * RayOffset;
+        var DownOrigin = myTransform.position + -myTransform.up * RayOffset;
 
-        DoRay(RayOrigin1, -myTransform.right * RayOffset);
-        DoRay(RayOrigin2, myTransform.right * RayOffset);
-        DoRay(RayOrigin3, myTransform.up * RayOffset);
-        DoRay(RayOrigin4, -myTransform.up * RayOffset);
+        DoRay(LeftOrigin, -myTransform.right * RayOffset);
+        DoRay(RightOrigin, myTransform.right * RayOffset);
+        DoRay(UpOrigin, myTransform.up * RayOffset);
+        DoRay(DownOrigin, -myTransform.up * RayOffset);
 
     }
 

@@ -196,13 +196,13 @@ public class GachaManager : MonoBehaviour
                         break;
                     case GachaColumnType.JEWEL:
                         // Only one JEWEL entry exists, so only mats[0] is ever used.
-                        MaterialTypes type1 = mats[matCount];
-                        GachaColumns[i].InitMat(type1, GetMatCount(type1));
+                        MaterialTypes matType = mats[matCount];
+                        GachaColumns[i].InitMat(matType, GetMatCount(matType));
                         matCount++;
                         break;
                     case GachaColumnType.PET:
-                        PetTypeIndex PTI1 = randomCharacters[petCount];
-                        GachaColumns[i].InitPet(PTI1, DataManager.PET_LEVELS[(int)PTI1] > 0);
+                        PetTypeIndex petType = randomCharacters[petCount];
+                        GachaColumns[i].InitPet(petType, DataManager.PET_LEVELS[(int)petType] > 0);
                         petCount++;
                         break;
                 }
@@ -224,8 +224,8 @@ public class GachaManager : MonoBehaviour
             PetTypeIndex[] randomCharacters = PetManager.Inst.DataBox.GetGachaCharactersOnFirst();
             for (int i = 0; i < GachaColumns.Length; i++)
             {
-                PetTypeIndex PTI1 = randomCharacters[i];
-                GachaColumns[i].InitPet(PTI1, DataManager.PET_LEVELS[(int)PTI1] > 0);
+                PetTypeIndex petType = randomCharacters[i];
+                GachaColumns[i].InitPet(petType, DataManager.PET_LEVELS[(int)petType] > 0);
             }
         }
 

@@ -118,12 +118,11 @@ public class LevelManager : MonoBehaviour
 
     private int GetRewardCost()
     {
-        int A = (int)USER_LEVEL + 1;
-        int B = (A) * 10000;
+        int LevelTerm = (USER_LEVEL + 1) * 10000;
         // The +1 sits outside the multiplication, so the result is (level + 1) * 10000 + 15000 *
         // returnInvideIndex(level, 5) + 1.
         int SubLevel = (15000) * GameManager.returnInvideIndex((int)USER_LEVEL, 5) + 1;
-        return B + SubLevel;
+        return LevelTerm + SubLevel;
     }
     public void SetLevelUpPanel(bool tru)
     {

@@ -26,11 +26,11 @@ public class MainPetColumn : MonoBehaviour
 
     int myIndex;
 
-    Color DurationColor = Color.yellow;
-    float Anitime1 = 0.1f;
+    Color FlashColor = Color.yellow;
+    float FlashTime = 0.1f;
 
     float CurrentTime;
-    float SellMaxTime = 0.02f;
+    float RepeatTime = 0.02f;
     float StartDelay = 0.5f;
     bool ButtonIsPressing;
 
@@ -72,11 +72,11 @@ public class MainPetColumn : MonoBehaviour
 
     void SetIconImages(PetTypeIndex type)
     {
-        Pets_ONUI pi = GachaManager.Inst.PetImagesList[(int)type];
+        Pets_ONUI petImage = GachaManager.Inst.PetImagesList[(int)type];
         
-        Sprite HeadSprite = pi.GetHeadSprite();
-        Sprite FaceSprite = pi.GetFaceSprite();
-        Vector2 FaceLocalPos = pi.GetFaceLocalPos();
+        Sprite HeadSprite = petImage.GetHeadSprite();
+        Sprite FaceSprite = petImage.GetFaceSprite();
+        Vector2 FaceLocalPos = petImage.GetFaceLocalPos();
 
         HeadImage.sprite = HeadSprite;
         FaceImage.sprite = FaceSprite;
@@ -177,11 +177,11 @@ public class MainPetColumn : MonoBehaviour
         LevelText.color = Color.white;
         // Each text flashes to yellow and back once, and scales to 1.2 and back, over 0.2 seconds
         // in all.
-        DamageText.DOColor(DurationColor, Anitime1).SetLoops(2, LoopType.Yoyo);
-        LevelText.DOColor(DurationColor, Anitime1).SetLoops(2, LoopType.Yoyo);
+        DamageText.DOColor(FlashColor, FlashTime).SetLoops(2, LoopType.Yoyo);
+        LevelText.DOColor(FlashColor, FlashTime).SetLoops(2, LoopType.Yoyo);
 
-        DamageText.transform.DOScale(Vector3.one * 1.2f, Anitime1).SetLoops(2, LoopType.Yoyo);
-        LevelText.transform.DOScale(Vector3.one * 1.2f, Anitime1).SetLoops(2, LoopType.Yoyo);
+        DamageText.transform.DOScale(Vector3.one * 1.2f, FlashTime).SetLoops(2, LoopType.Yoyo);
+        LevelText.transform.DOScale(Vector3.one * 1.2f, FlashTime).SetLoops(2, LoopType.Yoyo);
     }
 
     bool PurchaseAble()
@@ -207,7 +207,7 @@ public class MainPetColumn : MonoBehaviour
     {
         ButtonIsPressing = true;
         StartDelay = 0.5f;
-        CurrentTime = SellMaxTime;
+        CurrentTime = RepeatTime;
     }
 
     public void OnButtonUp()
@@ -233,7 +233,7 @@ public class MainPetColumn : MonoBehaviour
                 if (PurchaseAble())
                 {
                     DoUpgrade();
-                    CurrentTime = SellMaxTime;
+                    CurrentTime = RepeatTime;
                 }
                 else
                 {

@@ -32,15 +32,15 @@ public class MainTorchColumn : MonoBehaviour
 
     private int CurrentCost;
     private bool isMax;
-    private Color DurationColor = Color.yellow;
+    private Color FlashColor = Color.yellow;
 
-    private float Anitime1 = 0.1f;
+    private float FlashTime = 0.1f;
 
     private float CurrentTime;
     /// <summary>
     /// Interval between repeated purchases while the button is held, after StartDelay has elapsed.
     /// </summary>
-    private float SellMaxTime = 0.02f;
+    private float RepeatTime = 0.02f;
     private bool ButtonIsPressing;
     /// <summary>
     /// Seconds the button must be held before repeating starts; OnButtonPressing resets it on every
@@ -192,10 +192,10 @@ public class MainTorchColumn : MonoBehaviour
         LevelText.color = Color.white;
 
         // Two yoyo loops go to yellow and back, 0.1s each way, about 0.2s in total.
-        InfoText.DOColor(DurationColor, Anitime1).SetLoops(2, LoopType.Yoyo);
-        LevelText.DOColor(DurationColor, Anitime1).SetLoops(2, LoopType.Yoyo);
-        InfoText.transform.DOScale(Vector3.one * 1.2f, Anitime1).SetLoops(2, LoopType.Yoyo);
-        LevelText.transform.DOScale(Vector3.one * 1.2f, Anitime1).SetLoops(2, LoopType.Yoyo);
+        InfoText.DOColor(FlashColor, FlashTime).SetLoops(2, LoopType.Yoyo);
+        LevelText.DOColor(FlashColor, FlashTime).SetLoops(2, LoopType.Yoyo);
+        InfoText.transform.DOScale(Vector3.one * 1.2f, FlashTime).SetLoops(2, LoopType.Yoyo);
+        LevelText.transform.DOScale(Vector3.one * 1.2f, FlashTime).SetLoops(2, LoopType.Yoyo);
     }
 
     /// <summary>
@@ -263,20 +263,20 @@ public class MainTorchColumn : MonoBehaviour
         if (myType.Equals(TorchType.COIN))
         {
             bool isCoinBuff = ADSManager.Inst.CoinBuffEnable();
-            int CoinTime = TorchManager.Inst.GetGoldCount();
+            int PerBlock = TorchManager.Inst.GetGoldCount();
 
             // The coin buff doubles the shown per-block yield, e.g. 3 becomes 6.
-            int Real = isCoinBuff ? CoinTime * 2 : CoinTime;
-            InfoText.text = string.Format("{0}/BLOCK", Real);
+            int ShownPerBlock = isCoinBuff ? PerBlock * 2 : PerBlock;
+            InfoText.text = string.Format("{0}/BLOCK", ShownPerBlock);
             InfoText.color = isCoinBuff ? Color.yellow : Color.white;
         }
         else if (myType.Equals(TorchType.EXP))
         {
             bool isCoinBuff = ADSManager.Inst.CoinBuffEnable();
-            int CoinTime = TorchManager.Inst.GetEXPCount();
+            int PerBlock = TorchManager.Inst.GetEXPCount();
 
-            int Real = isCoinBuff ? CoinTime * 2 : CoinTime;
-            InfoText.text = string.Format("{0}/BLOCK", Real);
+            int ShownPerBlock = isCoinBuff ? PerBlock * 2 : PerBlock;
+            InfoText.text = string.Format("{0}/BLOCK", ShownPerBlock);
             InfoText.color = isCoinBuff ? Color.yellow : Color.white;
         }
         else
@@ -421,7 +421,7 @@ public class MainTorchColumn : MonoBehaviour
     {
         ButtonIsPressing = true;
         StartDelay = 0.5f;
-        CurrentTime = SellMaxTime;
+        CurrentTime = RepeatTime;
     }
 
     public void OnButtonUp()
@@ -457,7 +457,7 @@ public class MainTorchColumn : MonoBehaviour
         if (PurchaseAble())
         {
             DoPurchase();
-            CurrentTime = SellMaxTime;
+            CurrentTime = RepeatTime;
         }
         else
         {

@@ -36,7 +36,7 @@ public class MainWeaponColumn : MonoBehaviour
     private string TempName;
 
     private float CurrentTime;
-    private float SellMaxTime = 0.02f;
+    private float RepeatTime = 0.02f;
     private bool ButtonIsPressing;
     private float StartDelay = 0.5f;
 
@@ -123,11 +123,11 @@ public class MainWeaponColumn : MonoBehaviour
         DamageText.color = ADSManager.Inst.DamageBuffEnable() ? Color.yellow : Color.white;
         LevelText.color = Color.white;
 
-        Color DurationColor = Color.yellow;
+        Color FlashColor = Color.yellow;
         float duration = 0.1f;
 
-        DamageText.DOColor(DurationColor, duration).SetLoops(2, LoopType.Yoyo);
-        LevelText.DOColor(DurationColor, duration).SetLoops(2, LoopType.Yoyo);
+        DamageText.DOColor(FlashColor, duration).SetLoops(2, LoopType.Yoyo);
+        LevelText.DOColor(FlashColor, duration).SetLoops(2, LoopType.Yoyo);
         DamageText.transform.DOScale(Vector3.one * 1.2f, duration).SetLoops(2, LoopType.Yoyo);
         LevelText.transform.DOScale(Vector3.one * 1.2f, duration).SetLoops(2, LoopType.Yoyo);
     }
@@ -327,7 +327,7 @@ public class MainWeaponColumn : MonoBehaviour
     {
         ButtonIsPressing = true;
         StartDelay = 0.5f;
-        CurrentTime = SellMaxTime;
+        CurrentTime = RepeatTime;
     }
 
     public void OnButtonUp()
@@ -356,7 +356,7 @@ public class MainWeaponColumn : MonoBehaviour
         if (PurchaseAble())
         {
             DoUpgrade();
-            CurrentTime = SellMaxTime;
+            CurrentTime = RepeatTime;
         }
         else
         {

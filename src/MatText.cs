@@ -26,19 +26,19 @@ public class MatText : MonoBehaviour
 
         IconRender.DOKill();
         myTransform.DOKill();
-        float halfTime = 0.5f;
-        float Halft1 = halfTime / 2;
+        float riseTime = 0.5f;
+        float halfTime = riseTime / 2;
         myTransform.localScale = Vector3.one;
         // Grows to 1.5 then shrinks to 0.5 over 0.25 s each, so both halves together match the 0.5
         // s rise; the despawn comes at the end of the shrink.
-        myTransform.DOScale(Vector3.one * 1.5f, Halft1).OnComplete(() =>
+        myTransform.DOScale(Vector3.one * 1.5f, halfTime).OnComplete(() =>
         {
-            myTransform.DOScale(Vector3.one * 0.5f, Halft1).OnComplete(() =>
+            myTransform.DOScale(Vector3.one * 0.5f, halfTime).OnComplete(() =>
             {
                 GameManager.SetDespawn(myTransform);
             });
         });
-        myTransform.DOMoveY(myTransform.position.y + 2f, halfTime).SetEase(Ease.InOutQuad);
+        myTransform.DOMoveY(myTransform.position.y + 2f, riseTime).SetEase(Ease.InOutQuad);
     }
 
     

@@ -129,30 +129,30 @@ public class MissileAndSkillManager : MonoBehaviour
 
     //----------------------------------
 
-    void SpawnMissile( Transform tp , int  DMG , Vector2 Pos, Vector2 Dir )
+    void SpawnMissile( Transform prefab , int  DMG , Vector2 Pos, Vector2 Dir )
     {
         // Lifts the spawn half a unit above the caster so the missile starts above the hero. For
         // example, a caster at (2, 3) spawns at (2, 3.5).
-        Vector2 Spawns = Pos + new Vector2(0, 0.5f);
-        Missile M = EZ_PoolManager.Spawn(tp ,(Vector3) Spawns, Quaternion.identity).GetComponent<Missile>();
-        M.Init(DMG , Dir);
+        Vector2 spawnPos = Pos + new Vector2(0, 0.5f);
+        Missile missile = EZ_PoolManager.Spawn(prefab ,(Vector3) spawnPos, Quaternion.identity).GetComponent<Missile>();
+        missile.Init(DMG , Dir);
     }
 
-    void SpawnWitcherMissile(Transform tp, int DMG, float TargetX)
+    void SpawnWitcherMissile(Transform prefab, int DMG, float TargetX)
     {
         // Spawns at the target X and a fixed height of 20, so the missile starts above the play
         // area and falls onto the target.
-        Vector2 SpawnVector2 = new Vector2(TargetX, 20);
-        Missile M = EZ_PoolManager.Spawn(tp, (Vector3)SpawnVector2, Quaternion.identity).GetComponent<Missile>();
-        M.DoWitcher(DMG );
+        Vector2 spawnPos = new Vector2(TargetX, 20);
+        Missile missile = EZ_PoolManager.Spawn(prefab, (Vector3)spawnPos, Quaternion.identity).GetComponent<Missile>();
+        missile.DoWitcher(DMG );
     }
 
 
-    void SpawnSamuraiMissile(Transform tp, int DMG, Vector2 Pos, bool isInRight)
+    void SpawnSamuraiMissile(Transform prefab, int DMG, Vector2 Pos, bool isInRight)
     {
         // Samurai missiles spawn at Pos unchanged, unlike SpawnMissile.
-        Missile M =  EZ_PoolManager.Spawn(tp, (Vector3)Pos, Quaternion.identity).GetComponent<Missile>();
-        M.DoSamurai(DMG, isInRight);
+        Missile missile =  EZ_PoolManager.Spawn(prefab, (Vector3)Pos, Quaternion.identity).GetComponent<Missile>();
+        missile.DoSamurai(DMG, isInRight);
 
     }
 

@@ -36,13 +36,13 @@ public class MissionColumn : MonoBehaviour
         RewardButton.onClick.AddListener(() => { GetReward(); });
         RewardText.text = "x1";
 
-        float TimeScaleBig = .4f;
-        float TimeScaleNormal = .6f;
+        float GrowTime = .4f;
+        float SettleTime = .6f;
         RewardEnableSequence = DOTween.Sequence();
         // Grow 15% over 0.4s, wait 0.4s, then bounce back over 0.6s; the loop repeats until
         // paused.
-        RewardEnableSequence.Append(ButtonImage.transform.DOScale(Vector3.one * 1.15f, TimeScaleBig).SetEase(Ease.OutSine));
-        RewardEnableSequence.Append(ButtonImage.transform.DOScale(Vector3.one, TimeScaleNormal).SetDelay(TimeScaleBig).SetEase(Ease.OutBounce));
+        RewardEnableSequence.Append(ButtonImage.transform.DOScale(Vector3.one * 1.15f, GrowTime).SetEase(Ease.OutSine));
+        RewardEnableSequence.Append(ButtonImage.transform.DOScale(Vector3.one, SettleTime).SetDelay(GrowTime).SetEase(Ease.OutBounce));
 
         RewardEnableSequence.SetLoops(-1);
 

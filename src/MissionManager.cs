@@ -275,9 +275,9 @@ public class MissionManager : MonoBehaviour
             PanelBox.localScale = Vector3.one * 0.95f;
             BackgroundImage.color = Color.clear;
             PanelBox.DOKill();
-            float TIM = 0.7f;
-            PanelBox.DOScale(Vector3.one, TIM).SetEase(Ease.OutBack);
-            BackgroundImage.DOFade(0.8f, TIM);
+            float duration = 0.7f;
+            PanelBox.DOScale(Vector3.one, duration).SetEase(Ease.OutBack);
+            BackgroundImage.DOFade(0.8f, duration);
             GridHead.anchoredPosition = new Vector2(GridHead.anchoredPosition.x, 0);
             InitAllColumns();
             // The dot is hidden while the panel is open and rebuilt from current progress on
@@ -348,48 +348,48 @@ public class MissionManager : MonoBehaviour
     }
     public int GetCurrent(MissionType type)
     {
-        int num = 0;
+        int Current = 0;
         switch (type)
         {
             case MissionType.PLAYER_LEVEL:
-                num = LevelManager.Inst.USER_LEVEL;
+                Current = LevelManager.Inst.USER_LEVEL;
                 break;
             case MissionType.BREAK_BLOCK_ALL:
-                num = TOTAL_BREAK_BLOCK;
+                Current = TOTAL_BREAK_BLOCK;
                 break;
             case MissionType.CLEARSTAGE:
-                num = TOTAL_CLEAR_STAGE;
+                Current = TOTAL_CLEAR_STAGE;
                 break;
             default:
                 if (type.Equals(MissionType.WEAPON_UPGRADE_ALL))
                 {
 
-                    num = TOTAL_UPGRADE_WEAPON;
+                    Current = TOTAL_UPGRADE_WEAPON;
 
                 }
                 else if (type.Equals(MissionType.TORCH_UPGRADE))
                 {
-                    num = TOTAL_TORCH_UPGRADE;
+                    Current = TOTAL_TORCH_UPGRADE;
                 }
                 else if (type.Equals(MissionType.PET_UPGRADE_ALL))
                 {
-                    num = TOTAL_UPGRADE_PET;
+                    Current = TOTAL_UPGRADE_PET;
                 }
                 else if (type.Equals(MissionType.BOX_PURCHASE))
                 {
-                    num = TOTAL_BOX_PURCHASE_COUNT;
+                    Current = TOTAL_BOX_PURCHASE_COUNT;
                 }
                 else if (type.Equals(MissionType.BOX_OPEN))
                 {
-                    num = BOX_OPEN_COUNT;
+                    Current = BOX_OPEN_COUNT;
                 }
                 else if (type.Equals(MissionType.WATCH_ADS))
                 {
-                    num = WATCH_ADS_COUNT;
+                    Current = WATCH_ADS_COUNT;
                 }
                 else if (type.Equals(MissionType.PLAYTIME))
                 {
-                    num = PLAYTIME;
+                    Current = PLAYTIME;
                 }
                 break;
         }
@@ -397,9 +397,9 @@ public class MissionManager : MonoBehaviour
         {
             // Shows the player level plus one, so the progress value is one higher than
             // USER_LEVEL.
-            num++;
+            Current++;
         }
-        return num;
+        return Current;
     }
     /// <summary>
     /// Negative saved levels are treated as 0. Targets grow with level, for example BREAK_BLOCK_ALL
@@ -407,7 +407,7 @@ public class MissionManager : MonoBehaviour
     /// </summary>
     public int GetTarget(MissionType type)
     {
-        int retNum = 0;
+        int Target = 0;
         int Lev = MissionClearLevels[(int)type];
         if (Lev < 0)
         { Lev = 0; }
@@ -416,45 +416,45 @@ public class MissionManager : MonoBehaviour
             case MissionType.PLAYER_LEVEL: // target is player level
                 if (Lev.Equals(0))
                 {
-                    retNum = 5;
+                    Target = 5;
                 }
                 else
                 {
-                    retNum = Lev * 10;
+                    Target = Lev * 10;
                 }
                 break;
             case MissionType.BREAK_BLOCK_ALL:
                 if (Lev.Equals(0))
                 {
-                    retNum = 500;
+                    Target = 500;
                 }
                 else if (Lev.Equals(1))
                 {
-                    retNum = 2000;
+                    Target = 2000;
                 }
                 else
                 {
                     // At level 2 this gives (2-1)*5000 = 5000. Large levels overflow int without a
                     // check.
-                    retNum = (Lev - 1) * 5000;
+                    Target = (Lev - 1) * 5000;
                 }
                 break;
             case MissionType.CLEARSTAGE:
                 if (Lev.Equals(0))
                 {
-                    retNum = 5;
+                    Target = 5;
                 }
                 else if (Lev.Equals(1))
                 {
-                    retNum = 15;
+                    Target = 15;
                 }
                 else if (Lev.Equals(2))
                 {
-                    retNum = 50;
+                    Target = 50;
                 }
                 else
                 {
-                    retNum = (Lev - 2) * 100;
+                    Target = (Lev - 2) * 100;
                 }
 
                 break;
@@ -463,17 +463,17 @@ public class MissionManager : MonoBehaviour
                 {
                     if (Lev.Equals(0))
                     {
-                        retNum = 50;
+                        Target = 50;
                     }
                     else if (Lev.Equals(1))
                     {
-                        retNum = 100;
+                        Target = 100;
                     }
                     else
                     {
                         // Level 2 gives 200 and level 3 gives 400, continuing the sequence 50,
                         // 100.
-                        retNum = (Lev - 1) * 200;
+                        Target = (Lev - 1) * 200;
                     }
 
                 }
@@ -481,59 +481,59 @@ public class MissionManager : MonoBehaviour
                 {
                     if (Lev.Equals(0))
                     {
-                        retNum = 5;
+                        Target = 5;
                     }
                     else
                     {
-                        retNum = Lev * 10;
+                        Target = Lev * 10;
                     }
                 }
                 else if (type.Equals(MissionType.PET_UPGRADE_ALL))
                 {
                     if (Lev.Equals(0))
                     {
-                        retNum = 50;
+                        Target = 50;
                     }
                     else if (Lev.Equals(1))
                     {
-                        retNum = 100;
+                        Target = 100;
                     }
                     else
                     {
-                        retNum = (Lev - 1) * 200;
+                        Target = (Lev - 1) * 200;
                     }
 
                 }
                 else if (type.Equals(MissionType.BOX_PURCHASE))
                 {
-                    retNum = (Lev + 1) * 10;
+                    Target = (Lev + 1) * 10;
                 }
                 else if (type.Equals(MissionType.BOX_OPEN))
                 {
-                    retNum = (Lev + 1) * 10;
+                    Target = (Lev + 1) * 10;
                 }
                 else if (type.Equals(MissionType.WATCH_ADS))
                 {
-                    retNum = (Lev + 1) * 15;
+                    Target = (Lev + 1) * 15;
                 }
                 else if (type.Equals(MissionType.PLAYTIME))
                 {
 
                     if (Lev.Equals(0))
                     {
-                        retNum = 500;
+                        Target = 500;
                     }
                     else
                     {
                         // Level 1 gives 2000 seconds, so the step from 500 at level 0 is larger
                         // than later steps of 1000.
-                        retNum = (Lev + 1) * 1000;
+                        Target = (Lev + 1) * 1000;
                     }
 
                 }
                 break;
         }
-        return retNum;
+        return Target;
     }
     /// <summary>
     /// Maps a goal level to a reward box tier: levels below 2 give WOOD, 2 to 4 give IRON, 5 to 8

@@ -154,10 +154,10 @@ public class PET : MonoBehaviour
         RaycastHit2D ray = Physics2D.Raycast(myTransform.position - RayPos, -Vector2.up, 0, StageManager.Inst.GroundLayerMask);
         isGrounded = ray ? true : false;
 
-        float v = myRig.velocity.magnitude;
+        float speed = myRig.velocity.magnitude;
         myAni.SetBool("isGrounded", isGrounded);
         myAni.SetBool("isAttacking", isAttacking);
-        myAni.SetFloat("Velocity", v);
+        myAni.SetFloat("Velocity", speed);
         // The animator gets the attack rate, not the interval. Booster doubles it. Example: a 0.5
         // s interval gives 2, or 4 while boosting.
         myAni.SetFloat("AttackSpeed", DoingBooster ? 2 / CurrentMaxAttackSpeed : 1/CurrentMaxAttackSpeed);
@@ -349,12 +349,12 @@ public class PET : MonoBehaviour
         Vector2 tar = CurrentTarget.GetMyPosition();
         // A zero-direction cast finds every enemy collider inside the 1.5 radius around the
         // target.
-        RaycastHit2D[] hits4 = Physics2D.CircleCastAll(tar, 1.5f, Vector2.zero, Mathf.Infinity, StageManager.Inst.EnemyLayerMask);
-        if (hits4 != null)
+        RaycastHit2D[] hits = Physics2D.CircleCastAll(tar, 1.5f, Vector2.zero, Mathf.Infinity, StageManager.Inst.EnemyLayerMask);
+        if (hits != null)
         {
-            for (int i = 0; i < hits4.Length; i++)
+            for (int i = 0; i < hits.Length; i++)
             {
-                hits4[i].collider.GetComponent<Enemy>().TakeDamage(GetDamage());                
+                hits[i].collider.GetComponent<Enemy>().TakeDamage(GetDamage());                
             }
         }
         ParticleManager.Inst.SpawnKingParticle(tar);
@@ -368,15 +368,15 @@ public class PET : MonoBehaviour
         // The downward ground hit sets the missile's y. If nothing is hit, ray.point is zero and y
         // becomes 0.
         RaycastHit2D ray = Physics2D.Raycast(GetMyPosition(), Vector2.down, Mathf.Infinity, StageManager.Inst.GroundLayerMask);        
-        Vector2 v2 = Vector2.zero;
+        Vector2 spawnPos = Vector2.zero;
         bool right = CurrentTarget.GetMyPosition().x > GetMyPosition().x;
         if (ray || ray==false)
         {
-            v2.x = GetMyPosition().x;
-            v2.y = ray.point.y;
+            spawnPos.x = GetMyPosition().x;
+            spawnPos.y = ray.point.y;
         }        
 
-        MissileAndSkillManager.Inst.SpawnSamuraiMissile(GetDamage() / 2, v2, right);
+        MissileAndSkillManager.Inst.SpawnSamuraiMissile(GetDamage() / 2, spawnPos, right);
         SkillCoolTime = CurrentSkillMaxtime;
     }
     private void DoNova()
@@ -384,8 +384,8 @@ public class PET : MonoBehaviour
         SoundManager.Inst.OnDoSkills(PetSkillType.NOVA);
         // The nova ray runs rightward from x = -15 at y = -0.5 and hits every enemy crossing that
         // line, whatever the pet's position. Damage is doubled.
-        Vector2 v2 = new Vector2(-15, -0.5f);
-        RaycastHit2D[] hits = Physics2D.RaycastAll(v2, Vector2.right, Mathf.Infinity, StageManager.Inst.EnemyLayerMask);
+        Vector2 rayOrigin = new Vector2(-15, -0.5f);
+        RaycastHit2D[] hits = Physics2D.RaycastAll(rayOrigin, Vector2.right, Mathf.Infinity, StageManager.Inst.EnemyLayerMask);
         if (hits != null)
         {
             for (int i = 0; i < hits.Length; i++)
@@ -446,12 +446,12 @@ public class PET : MonoBehaviour
             ParticleManager.Inst.SpawnCyclopBomb(GetMyPosition());
             BombSize = 2.5f;
         }
-        RaycastHit2D[] hits4 = Physics2D.CircleCastAll(CurrentTarget.GetMyPosition(), BombSize, Vector2.zero, Mathf.Infinity, StageManager.Inst.EnemyLayerMask);
-        if (hits4 != null)
+        RaycastHit2D[] hits = Physics2D.CircleCastAll(CurrentTarget.GetMyPosition(), BombSize, Vector2.zero, Mathf.Infinity, StageManager.Inst.EnemyLayerMask);
+        if (hits != null)
         {
-            for (int i = 0; i < hits4.Length; i++)
+            for (int i = 0; i < hits.Length; i++)
             {
-                hits4[i].collider.GetComponent<Enemy>().TakeDamage(GetDamage()*BombAttackPow);
+                hits[i].collider.GetComponent<Enemy>().TakeDamage(GetDamage()*BombAttackPow);
             }
         }
         RealeaseBomb();
@@ -481,11 +481,11 @@ public class PET : MonoBehaviour
 
 
 
-        bool ATK = false;
+        bool canAttack = false;
         // Booster drains the attack cooldown three times as fast. The value is clamped to -1
         // below, so a long wait cannot bank extra attacks.
         AtkCoolTime -= DoingBooster ? Time.deltaTime * 3 : Time.deltaTime * 1;
-        ATK = AtkCoolTime < 0;
+        canAttack = AtkCoolTime < 0;
         // While the tornado runs, attacks follow its own 0.1 s tick instead of the normal
         // cooldown.
         if(DoingTornado)
@@ -494,7 +494,7 @@ public class PET : MonoBehaviour
                 TempTorTime -= Time.deltaTime * 1;
             else
                 TempTorTime = TorAttackSpeed;
-            ATK = TempTorTime <= 0;
+            canAttack = TempTorTime <= 0;
         }
         if (AtkCoolTime < 0)
             AtkCoolTime = -1;
@@ -508,7 +508,7 @@ public class PET : MonoBehaviour
         // Range is checked on x only. Height difference is ignored.
         if (dif < CurrentAttackRange)
         {
-            if (ATK)
+            if (canAttack)
             {
                 isAttacking = true;
                 ResetAtkCoolTime();
@@ -677,8 +677,8 @@ public class PET : MonoBehaviour
             Speed = CurrentMoveSpeed * 3.0f;
         // Movement is a continuous force, not a set velocity, so speed builds against drag.
         // Booster triples the force.
-        Vector2 v2 = (MoveRight ? Vector2.right : -Vector2.right) * Speed;
-        myRig.AddForce(v2, ForceMode2D.Force);
+        Vector2 force = (MoveRight ? Vector2.right : -Vector2.right) * Speed;
+        myRig.AddForce(force, ForceMode2D.Force);
     }
     private float GetMyX()
     {
@@ -696,12 +696,12 @@ public class PET : MonoBehaviour
     {
         myRig.velocity = Vector2.zero;
         myRig.angularDrag = 0.0f;
-        float v = Random.Range(GameManager.GetMinX(), GameManager.GetMaxX());
+        float randomX = Random.Range(GameManager.GetMinX(), GameManager.GetMaxX());
         // Scale 0 at the new random x, grown to 1 over 0.5 s, makes the pet appear on the next
         // floor.
         myTransform.localScale = Vector3.zero;
         myTransform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutQuad);
-        myTransform.position = new Vector3(v, Random.Range(0.0f, -1.0f), 0);
+        myTransform.position = new Vector3(randomX, Random.Range(0.0f, -1.0f), 0);
     }
     public void SetPosition(Vector2 pos)
     {

@@ -75,7 +75,7 @@ public class PetDataBox : MonoBehaviour
         PetTypeIndex[] Indexes = new PetTypeIndex[GameManager.MagicNumber(2)];
 
         List<PetTypeIndex> isNotOwn = new List<PetTypeIndex>();
-        List<PetTypeIndex> IfWont = new List<PetTypeIndex>();
+        List<PetTypeIndex> isOwn = new List<PetTypeIndex>();
 
         for (int i = 0; i < PetInfos.Length; i++)
         {
@@ -89,7 +89,7 @@ public class PetDataBox : MonoBehaviour
                 }
                 else
                 {
-                    IfWont.Add(PetInfos[i].myType);
+                    isOwn.Add(PetInfos[i].myType);
                 }
             }
         }
@@ -97,30 +97,30 @@ public class PetDataBox : MonoBehaviour
         // second from matching it.
         if (isNotOwn.Count > NeedPetCount - 1)
         {
-            int ran = Random.Range(0, isNotOwn.Count);
-            Indexes[0] = isNotOwn[ran];
-            isNotOwn.Remove(isNotOwn[ran]);
+            int firstPick = Random.Range(0, isNotOwn.Count);
+            Indexes[0] = isNotOwn[firstPick];
+            isNotOwn.Remove(isNotOwn[firstPick]);
 
-            int ran2 = Random.Range(0, isNotOwn.Count);
-            Indexes[1] = isNotOwn[ran2];
+            int secondPick = Random.Range(0, isNotOwn.Count);
+            Indexes[1] = isNotOwn[secondPick];
             return Indexes;
         }
         else if (isNotOwn.Count.Equals(1))
         {
             Indexes[0] = isNotOwn[0];
-            Indexes[1] = IfWont[Random.Range(0, IfWont.Count)];
+            Indexes[1] = isOwn[Random.Range(0, isOwn.Count)];
             return Indexes;
         }
         else
         {
             // No unowned pets left: both picks are distinct owned pets, so the level needs at
             // least two entries.
-            int ran = Random.Range(0, IfWont.Count);
-            Indexes[0] = IfWont[ran];
-            IfWont.Remove(IfWont[ran]);
+            int firstPick = Random.Range(0, isOwn.Count);
+            Indexes[0] = isOwn[firstPick];
+            isOwn.Remove(isOwn[firstPick]);
 
-            int ran2 = Random.Range(0, IfWont.Count);
-            Indexes[1] = IfWont[ran2];
+            int secondPick = Random.Range(0, isOwn.Count);
+            Indexes[1] = isOwn[secondPick];
             return Indexes;
         }
     }
@@ -134,30 +134,30 @@ public class PetDataBox : MonoBehaviour
 
         PetTypeIndex[] Indexes = new PetTypeIndex[GameManager.MagicNumber(5)];
 
-        List<PetTypeIndex> isNotOwn = new List<PetTypeIndex>();
+        List<PetTypeIndex> candidates = new List<PetTypeIndex>();
 
         for (int i = 0; i < PetInfos.Length; i++)
         {
             if (PetInfos[i].myStarLevel.Equals(myLevel))
             {
-                isNotOwn.Add(PetInfos[i].myType);
+                candidates.Add(PetInfos[i].myType);
             }
         }
 
         // A Fisher-Yates shuffle swaps each slot with a random later one, giving each order an
         // equal chance.
-        for (int i = 0; i < isNotOwn.Count; i++)
+        for (int i = 0; i < candidates.Count; i++)
         {
-            PetTypeIndex temp = isNotOwn[i];
-            int randomIndex = Random.Range(i, isNotOwn.Count);
-            isNotOwn[i] = isNotOwn[randomIndex];
-            isNotOwn[randomIndex] = temp;
+            PetTypeIndex temp = candidates[i];
+            int randomIndex = Random.Range(i, candidates.Count);
+            candidates[i] = candidates[randomIndex];
+            candidates[randomIndex] = temp;
         }
 
         // Needs at least five level-1 pets, or the copy runs past the end of the list.
         for (int i = 0; i < Indexes.Length; i++)
         {
-            Indexes[i] = isNotOwn[i];
+            Indexes[i] = candidates[i];
         }
         return Indexes;
     }

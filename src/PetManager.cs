@@ -91,19 +91,19 @@ public class PetManager : MonoBehaviour
         }
 
 
-        float amount = 0.4f;
-        float duration = 0.6f;
+        float growTime = 0.4f;
+        float settleTime = 0.6f;
         // One loop lasts 1.4 s: a 0.4 s grow, then a 0.4 s delay, then a 0.6 s elastic settle. The
         // sequence starts paused and only plays while an upgrade is affordable.
         UpgradeButtonAnimation = DOTween.Sequence();
-        UpgradeButtonAnimation.Append(TopUpgradeButtonImage.transform.DOScale(Vector3.one * 1.05f, amount).SetEase(Ease.OutCirc));
-        UpgradeButtonAnimation.Append(TopUpgradeButtonImage.transform.DOScale(Vector3.one, duration).SetEase(Ease.OutElastic).SetDelay(amount));
+        UpgradeButtonAnimation.Append(TopUpgradeButtonImage.transform.DOScale(Vector3.one * 1.05f, growTime).SetEase(Ease.OutCirc));
+        UpgradeButtonAnimation.Append(TopUpgradeButtonImage.transform.DOScale(Vector3.one, settleTime).SetEase(Ease.OutElastic).SetDelay(growTime));
         UpgradeButtonAnimation.SetLoops(-1, LoopType.Restart);
         UpgradeButtonAnimation.Pause();
 
         TapImageAnimation = DOTween.Sequence();
-        TapImageAnimation.Append(PetPanelTapImage.DOScaleY(1.1f, amount).SetEase(Ease.OutCirc));
-        TapImageAnimation.Append(PetPanelTapImage.DOScaleY(1f, duration).SetEase(Ease.OutElastic).SetDelay(amount));
+        TapImageAnimation.Append(PetPanelTapImage.DOScaleY(1.1f, growTime).SetEase(Ease.OutCirc));
+        TapImageAnimation.Append(PetPanelTapImage.DOScaleY(1f, settleTime).SetEase(Ease.OutElastic).SetDelay(growTime));
         TapImageAnimation.SetLoops(-1, LoopType.Restart);
         TapImageAnimation.Pause();
     }
@@ -280,7 +280,7 @@ public class PetManager : MonoBehaviour
         // enum order.
         PET pet = PetTransforms[(int)Type].GetComponent<PET>();
         PetSkillType skillType = pet.mySkillType;
-        float skillAtkSpeed = DataBox.FindInfo(Type).AtkSpeedDefault;
+        float atkSpeed = DataBox.FindInfo(Type).AtkSpeedDefault;
         string skillName = GetSkillNameText(skillType);
 
         // Level 0 means the pet is not owned, so current stats and the skill name are hidden. The
@@ -297,7 +297,7 @@ public class PetManager : MonoBehaviour
         {
             BeforeLevelText.text = string.Format("LV.{0}", lev);
             BeforeDmgText.text = string.Format("{0}", FindDamage(false, Type));
-            BeforeSpdText.text = string.Format("{0}", skillAtkSpeed);
+            BeforeSpdText.text = string.Format("{0}", atkSpeed);
             SkillNameText.text = skillName;
             SkillNameText.color = GetSkillTextColor(skillType);
         }
@@ -307,7 +307,7 @@ public class PetManager : MonoBehaviour
 
         AfterDmgText.text = string.Format("{0}", FindDamage(true, Type));
         // Attack speed does not change with level, so both sides show the same default.
-        AfterSpdText.text = string.Format("{0}", skillAtkSpeed);
+        AfterSpdText.text = string.Format("{0}", atkSpeed);
     }
 
     Color GetSkillTextColor(PetSkillType skilltype)
@@ -487,10 +487,10 @@ public class PetManager : MonoBehaviour
     public void SpawnPet(PetTypeIndex type)
     {
         // The spawn point is random along X between the game's bounds, with Y and Z at 0.
-        Vector3 vec = new Vector3(UnityEngine.Random.Range(GameManager.GetMinX(), GameManager.GetMaxX()), 0, 0);
-        PET pet = EZ_PoolManager.Spawn(PetTransforms[(int)type], vec, Quaternion.identity).GetComponent<PET>();
+        Vector3 spawnPos = new Vector3(UnityEngine.Random.Range(GameManager.GetMinX(), GameManager.GetMaxX()), 0, 0);
+        PET pet = EZ_PoolManager.Spawn(PetTransforms[(int)type], spawnPos, Quaternion.identity).GetComponent<PET>();
         pet.InitOnSpawn();
-        ParticleManager.Inst.OnSpawnPet(vec);
+        ParticleManager.Inst.OnSpawnPet(spawnPos);
         SpawnColumn(pet.myType);
     }
 
@@ -516,17 +516,17 @@ public class PetManager : MonoBehaviour
 
     private void SetMainColumns()
     {
-        // Each column sits a fixed 276 units below the previous one. With three columns the
+        // Each column sits a fixed 276 units right of the previous one. With three columns the
         // offsets are 0, 276 and 552. Sorting comes first, so positions follow type order.
-        float PosDelay = 0;
-        float columnHeight = 276f;
+        float PosX = 0;
+        float columnWidth = 276f;
         PetColumnsList.Sort(SortListByStarCount);
         for (int i = 0; i < PetColumnsList.Count; i++)
         {
-            PetColumnsList[i].SetColumnPosition(PosDelay);
+            PetColumnsList[i].SetColumnPosition(PosX);
 
             PetColumnsList[i].OnButtonUp();
-            PosDelay += columnHeight;
+            PosX += columnWidth;
         }
 
         // The grid is resized only after every column has its position.
@@ -535,16 +535,16 @@ public class PetManager : MonoBehaviour
 
     private bool HasSameColumn(PetTypeIndex index)
     {
-        bool b = false;
+        bool found = false;
         for (int i = 0; i < PetColumnsList.Count; i++)
         {
             if (PetColumnsList[i].myType.Equals(index))
             {
-                b = true;
+                found = true;
             }
 
         }
-        return b;
+        return found;
     }
 
 
@@ -581,18 +581,18 @@ public class PetManager : MonoBehaviour
 
     public int GetTypeCount(PetTypeIndex index)
     {
-        int i = 0;
+        int count = 0;
 
-        for (int A = 0; A < CurrentSpawnedPet.Count; A++)
+        for (int i = 0; i < CurrentSpawnedPet.Count; i++)
         {
-            if (CurrentSpawnedPet[A].myType.Equals(index))
+            if (CurrentSpawnedPet[i].myType.Equals(index))
             {
-                i++;
+                count++;
             }
 
         }
 
-        return i;
+        return count;
     }
 
 
@@ -719,9 +719,9 @@ public class PetManager : MonoBehaviour
 
         // Random.Range with ints excludes the upper bound, so types 0 to 62 can come up.
         int i = UnityEngine.Random.Range(0, 63);
-        PetTypeIndex type2 = (PetTypeIndex)i;
+        PetTypeIndex type = (PetTypeIndex)i;
 
-        DataManager.GetRewardPet(type2);
+        DataManager.GetRewardPet(type);
 
     }
 

@@ -22,7 +22,7 @@ public class PooledText : MonoBehaviour
         myText.DOKill();
         myRect.DOKill();
 
-        float upTime = 0.5f;
+        float duration = 0.5f;
 
         // The colour is set back to opaque because the last fade left it at alpha 0 in the pooled
         // object.
@@ -32,9 +32,9 @@ public class PooledText : MonoBehaviour
         myText.text = string.Format("+{0}", Cost);
         myRect.anchoredPosition = new Vector2(0, -30);
         // Moves from y -30 down to -75 in 0.5s while fading out over the same time.
-        myRect.DOAnchorPosY(-75, upTime, false).SetEase(Ease.InOutQuad);
+        myRect.DOAnchorPosY(-75, duration, false).SetEase(Ease.InOutQuad);
 
-        myText.DOFade(0, upTime).SetEase(Ease.OutSine);
+        myText.DOFade(0, duration).SetEase(Ease.OutSine);
     }
 
     public void SetDisable()

@@ -199,8 +199,8 @@ public class StageManager : MonoBehaviour {
 
         // Next group boundary: returnInvideIndex(150, 100) + 1 = 2 gives a target label of 200, if
         // it divides by the group size.
-        int inviIndex = (GameManager.returnInvideIndex(CurrentStage + 1,NextStageInvideCount) + 1) * NextStageInvideCount;
-        Minimap_TargetText.text = string.Format("{0}", inviIndex);
+        int targetStage = (GameManager.returnInvideIndex(CurrentStage + 1,NextStageInvideCount) + 1) * NextStageInvideCount;
+        Minimap_TargetText.text = string.Format("{0}", targetStage);
 
         float CurrentStagePoint = Piece * currentLocal;
 
@@ -215,8 +215,8 @@ public class StageManager : MonoBehaviour {
     void SpawnNextStageBlock() {
         // Despawns the previous block set before spawning the next, so only one is active.
         if(CurrentSpawnedBlockHead != null) GameManager.SetDespawn(CurrentSpawnedBlockHead.transform);
-        Vector2 blocks = new Vector2(5, StageArtiSpawnPos.y + 1);
-        BlockHead CurrentBlockHead = EZ_PoolManager.Spawn(GetBlockByStage(), blocks, Quaternion.Euler(0, 0, 0)).GetComponent<BlockHead>();
+        Vector2 spawnPos = new Vector2(5, StageArtiSpawnPos.y + 1);
+        BlockHead CurrentBlockHead = EZ_PoolManager.Spawn(GetBlockByStage(), spawnPos, Quaternion.Euler(0, 0, 0)).GetComponent<BlockHead>();
         int HP = GetBlockHP(CurrentStage);
         CurrentSpawnedBlockHead = CurrentBlockHead;
         CurrentBlockHead.Initilize(HP, CurrentInformation);
@@ -236,14 +236,14 @@ public class StageManager : MonoBehaviour {
 
     void SetCurrentStage(int index) {
         CurrentStage = index;
-        int index_ = GameManager.returnInvideIndex(CurrentStage + 1, NextStageInvideCount);
+        int levelIndex = GameManager.returnInvideIndex(CurrentStage + 1, NextStageInvideCount);
         // Wraps the level table so stages past the last entry reuse earlier block looks.
-        if(index_ >= dataBox.BlocksLevelInfos.Length) {
-            index_ %= dataBox.BlocksLevelInfos.Length;
+        if(levelIndex >= dataBox.BlocksLevelInfos.Length) {
+            levelIndex %= dataBox.BlocksLevelInfos.Length;
         }
-        CurrentInformation = dataBox.BlocksLevelInfos[index_];
+        CurrentInformation = dataBox.BlocksLevelInfos[levelIndex];
         // The minimap shows the next level's sprite, wrapping to the first entry after the last.
-        SetMinimap((index_ + 1) % dataBox.BlocksLevelInfos.Length);
+        SetMinimap((levelIndex + 1) % dataBox.BlocksLevelInfos.Length);
         // Saves progress on every stage change, including the start.
         DataManager.SaveMaxStage(CurrentStage);
         SetStageText();

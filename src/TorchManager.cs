@@ -240,12 +240,12 @@ public class TorchManager : MonoBehaviour {
         float time = 30.1f;
         float minus = 0;
 
-        float maxMinus = 10;
+        float minTime = 10;
         minus = 0.1f * Lev;
 
         time -= minus;
 
-        if (time < maxMinus) time = maxMinus;
+        if (time < minTime) time = minTime;
         return time;
     }
 

@@ -65,12 +65,12 @@ public class UIManager : MonoBehaviour
         GameManager.OnJoinMain += OnJoinMain;
         GameManager.OnGetCoin += OnGetCoin;
 
-        int size = ToggleHead.childCount;
-        toggleImages = new Image[size];
-        toggleImageIcons = new Image[size];
-        ToggleRects = new RectTransform[size];
+        int toggleCount = ToggleHead.childCount;
+        toggleImages = new Image[toggleCount];
+        toggleImageIcons = new Image[toggleCount];
+        ToggleRects = new RectTransform[toggleCount];
 
-        for (int i = 0; i < size; i++)
+        for (int i = 0; i < toggleCount; i++)
         {
             RectTransform rect = ToggleHead.GetChild(i).GetComponent<RectTransform>();
             ToggleRects[i] = rect;
@@ -79,18 +79,18 @@ public class UIManager : MonoBehaviour
             toggleImageIcons[i] = toggleImages[i].transform.GetChild(0).GetComponent<Image>();
         }
 
-        int size2 = CoinTextPoolHead.childCount;
-        CoinTextPooledList = new PooledText[size2];
+        int coinTextCount = CoinTextPoolHead.childCount;
+        CoinTextPooledList = new PooledText[coinTextCount];
 
-        for(int i = 0; i < size2; i++)
+        for(int i = 0; i < coinTextCount; i++)
         {
             CoinTextPooledList[i] = CoinTextPoolHead.GetChild(i).GetComponent<PooledText>();
             CoinTextPooledList[i].SetDisable();
         }
 
-        int size3 = SubButtonHead.childCount;
-        SubButtons = new RectTransform[size3];
-        for(int i = 0; i < size3; i++)
+        int subButtonCount = SubButtonHead.childCount;
+        SubButtons = new RectTransform[subButtonCount];
+        for(int i = 0; i < subButtonCount; i++)
         {
             SubButtons[i] = SubButtonHead.GetChild(i).GetComponent<RectTransform>();
         }

@@ -62,112 +62,112 @@ public class WeaponDataBox : MonoBehaviour
     public int GetWeaponDefaultDamage(WeaponType type)
     {
         // Flat base damage per weapon tier; a type not listed gives 0.
-        int getVal = 0;
+        int damage = 0;
 
         switch (type)
         {
             case WeaponType.LEVEL_1:
-                getVal = 1;
+                damage = 1;
                 break;
 
             case WeaponType.LEVEL_2:
-                getVal = 5;
+                damage = 5;
                 break;
 
             case WeaponType.LEVEL_3:
-                getVal = 15;
+                damage = 15;
                 break;
 
             case WeaponType.LEVEL_4:
-                getVal = 40;
+                damage = 40;
                 break;
 
             case WeaponType.LEVEL_5:
-                getVal = 80;
+                damage = 80;
                 break;
 
             case WeaponType.LEVEL_6:
-                getVal = 150;
+                damage = 150;
                 break;
 
             case WeaponType.LEVEL_7:
-                getVal = 300;
+                damage = 300;
                 break;
 
             case WeaponType.LEVEL_8:
-                getVal = 500;
+                damage = 500;
                 break;
 
             case WeaponType.LEVEL_9:
-                getVal = 700;
+                damage = 700;
                 break;
 
             case WeaponType.LEVEL_10:
-                getVal = 1000;
+                damage = 1000;
                 break;
 
             case WeaponType.LEVEL_11:
-                getVal = 2000;
+                damage = 2000;
                 break;
 
             case WeaponType.LEVEL_12:
-                getVal = 3000;
+                damage = 3000;
                 break;
 
             case WeaponType.LEVEL_13:
-                getVal = 4500;
+                damage = 4500;
                 break;
 
             case WeaponType.LEVEL_14:
-                getVal = 6000;
+                damage = 6000;
                 break;
 
             case WeaponType.LEVEL_15:
-                getVal = 9000;
+                damage = 9000;
                 break;
 
             case WeaponType.LEVEL_16:
-                getVal = 12000;
+                damage = 12000;
                 break;
 
             case WeaponType.LEVEL_17:
-                getVal = 16000;
+                damage = 16000;
                 break;
 
             case WeaponType.LEVEL_18:
-                getVal = 20000;
+                damage = 20000;
                 break;
 
             case WeaponType.LEVEL_19:
-                getVal = 24000;
+                damage = 24000;
                 break;
 
             case WeaponType.LEVEL_20:
-                getVal = 29000;
+                damage = 29000;
                 break;
 
             case WeaponType.LEVEL_21:
-                getVal = 34000;
+                damage = 34000;
                 break;
 
             case WeaponType.LEVEL_22:
-                getVal = 39000;
+                damage = 39000;
                 break;
 
             case WeaponType.LEVEL_23:
-                getVal = 45000;
+                damage = 45000;
                 break;
 
             case WeaponType.LEVEL_24:
-                getVal = 51000;
+                damage = 51000;
                 break;
 
             case WeaponType.LEVEL_25:
-                getVal = 60000;
+                damage = 60000;
                 break;
         }
 
-        return getVal;
+        return damage;
     }
 
     public float GetSwordRange(int Lev)

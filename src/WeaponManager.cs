@@ -58,7 +58,7 @@ public class WeaponManager : MonoBehaviour
     public Text NewWeaponNameText;
 
     // 슬롯 간격
-    const float _MainColumn = 276;
+    const float ColumnWidth = 276;
 
     private void Awake()
     {
@@ -91,7 +91,7 @@ public class WeaponManager : MonoBehaviour
     {
         float delay = 0;
 
-        float slice = _MainColumn;
+        float slice = ColumnWidth;
         int index = (int)PlayerController.CurrentEquip;
         int savedindex = 0;
 
@@ -100,8 +100,8 @@ public class WeaponManager : MonoBehaviour
         if (index > 2)
         {
             int golobalindex = index - 2;
-            float footval = slice * (golobalindex) + 85;
-            WeaponGridRect.anchoredPosition =  new Vector2(-footval, 0);
+            float scrollX = slice * (golobalindex) + 85;
+            WeaponGridRect.anchoredPosition =  new Vector2(-scrollX, 0);
             savedindex = golobalindex;
         }
         else
@@ -129,15 +129,15 @@ public class WeaponManager : MonoBehaviour
 
     void SetMainColumns()
     {
-        float slice = 0;
+        float posX = 0;
 
         // Sorted by weapon type so slot position follows enum order, 276 units apart.
         WeaponColumnsList.Sort(SortList);
 
         for (int i = 0; i < WeaponColumnsList.Count; i++)
         {
-            WeaponColumnsList[i].SetColumnPosition(slice);
-            slice += _MainColumn;
+            WeaponColumnsList[i].SetColumnPosition(posX);
+            posX += ColumnWidth;
         }
     }
 
