@@ -145,7 +145,6 @@ public class BlockHead : MonoBehaviour
     {
         int CurrentStage = StageManager.Inst.CurrentStage + 1;
 
-        int MaxCount = maxCount;
         // Array length comes from GameManager.MagicNumber(9); the nine assignments below assume it
         // is at least 9.
         int total_mat = GameManager.MagicNumber(9);
@@ -196,7 +195,7 @@ public class BlockHead : MonoBehaviour
         // above uses index 0 for all blocks.
         for (int i = 0; i < matCounts.Length; i++)
         {
-            matCounts[i] = Mathf.RoundToInt(MaxCount * Mathf.InverseLerp(0f, totalWeight, matPercentages[i]));
+            matCounts[i] = Mathf.RoundToInt(maxCount * Mathf.InverseLerp(0f, totalWeight, matPercentages[i]));
         }
 
         return matCounts;

@@ -220,10 +220,9 @@ public class CoinManager : MonoBehaviour
     {
         for (int i = 0; i < BoxColumns.Length; i++)
         {
-            int k = i;
-            if (BoxColumns[k].myType.Equals(type))
+            if (BoxColumns[i].myType.Equals(type))
             {
-                BoxColumns[k].DoGraphics();
+                BoxColumns[i].DoGraphics();
                 break;
             }
         }
@@ -275,7 +274,7 @@ public class CoinManager : MonoBehaviour
     {
         // Viewport coordinates (0 to 1) are scaled by GameManager's screen size, so (0.5, 0.9) on
         // 1080x1920 gives (540, 1728).
-        Vector2 CoinPos = (Vector2)UICamera.WorldToViewportPoint(CoinImage.transform.position);
+        Vector2 CoinPos = UICamera.WorldToViewportPoint(CoinImage.transform.position);
         CoinPos.x = CoinPos.x * GameManager.ScreenX;
         CoinPos.y = CoinPos.y * GameManager.ScreenY;
 
@@ -284,7 +283,7 @@ public class CoinManager : MonoBehaviour
 
     Vector2 GetEXPEndPos()
     {
-        Vector2 EXPPos = (Vector2)UICamera.WorldToViewportPoint(EXPEndPos.transform.position);
+        Vector2 EXPPos = UICamera.WorldToViewportPoint(EXPEndPos.transform.position);
         EXPPos.x = EXPPos.x * GameManager.ScreenX;
         EXPPos.y = EXPPos.y * GameManager.ScreenY;
 
@@ -294,8 +293,7 @@ public class CoinManager : MonoBehaviour
     public Sprite GetMatImage(MaterialTypes type)
     {
         // MatSprites must be ordered exactly as the MaterialTypes enum values.
-        int number = (int)type;
-        return MatSprites[number];
+        return MatSprites[(int)type];
     }
 
     public MatHoverObject SpawnMatHoverObject(Transform tp, MaterialTypes matType)

@@ -64,7 +64,7 @@ public class DailyRewardManager : MonoBehaviour
             }
 
             // USER_LEVEL is offset by one, so level 0 still earns something.
-            int currentLevel = (int)LevelManager.Inst.USER_LEVEL + 1;
+            int currentLevel = LevelManager.Inst.USER_LEVEL + 1;
             int rewardPerMinute = currentLevel * 2000;
 
             // Level 0 gives 2000 per minute capped at 100000, so the cap is reached after 50

@@ -157,12 +157,12 @@ public class DataManager : MonoBehaviour
         {
             // The cost is treated as already validated; nothing here stops gold from going
             // negative.
-            GOLD += (long)cost;
+            GOLD += cost;
             GameManager.OnGetCoin();
         }
         else
         {
-            GOLD -= (long)cost;
+            GOLD -= cost;
         }
         ObscuredPrefs.SetLong(DB_GOLD_NAME, GOLD);
 

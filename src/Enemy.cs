@@ -159,7 +159,7 @@ public class Enemy : MonoBehaviour
         //히트 파티클
         ParticleManager.Inst.SpawnHitParticle(GetMyPosition());
 
-        if ((long)newhp <= 0)
+        if (newhp <= 0)
         {
             newhp = 0;
             SoundManager.Inst.OnDie();
@@ -176,7 +176,7 @@ public class Enemy : MonoBehaviour
 
         // Die runs only through this path, and isAlive is set to false before Die's own side
         // effects, so a block dies at most once.
-        if ((long)CurrentHP <= 0)
+        if (CurrentHP <= 0)
         {
             Die();
         }

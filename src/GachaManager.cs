@@ -300,8 +300,7 @@ public class GachaManager : MonoBehaviour
         {
             // Won columns keep their rewarded look and are left untouched.
             if (GachaColumns[i].isRewarded) continue;
-            bool a = i.Equals(Index);
-            if (a)
+            if (i.Equals(Index))
             {
                 GachaColumns[i].SetSelected();
                 SoundManager.Inst.OnGachaTick();

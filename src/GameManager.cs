@@ -146,8 +146,7 @@ public class GameManager : MonoBehaviour
     {
         long LvTerm = (CurrentLevel + 1) * DefaultDmg;
         long invideTerm = DmgPow * returnInvideIndex(CurrentLevel, invideLev);
-        long result = LvTerm + invideTerm;
-        return result;
+        return LvTerm + invideTerm;
     }
     public static string parseInt(ObscuredLong value)
     {

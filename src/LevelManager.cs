@@ -111,7 +111,7 @@ public class LevelManager : MonoBehaviour
         TargetFillAmount = 0 ;
         GetTargetEXP();
         SetLevelText();
-        SetButtonImage((long)CurrentEXP >= (long)TargetEXP);
+        SetButtonImage(CurrentEXP >= TargetEXP);
         LevelUpBox.gameObject.SetActive(false);
         LevelUpPanelIsOn = false ;
     }
@@ -121,7 +121,7 @@ public class LevelManager : MonoBehaviour
         int LevelTerm = (USER_LEVEL + 1) * 10000;
         // The +1 sits outside the multiplication, so the result is (level + 1) * 10000 + 15000 *
         // returnInvideIndex(level, 5) + 1.
-        int SubLevel = (15000) * GameManager.returnInvideIndex((int)USER_LEVEL, 5) + 1;
+        int SubLevel = (15000) * GameManager.returnInvideIndex(USER_LEVEL, 5) + 1;
         return LevelTerm + SubLevel;
     }
     public void SetLevelUpPanel(bool tru)
@@ -134,9 +134,9 @@ public class LevelManager : MonoBehaviour
             RewardCost = GetRewardCost();
 
 
-            GetBonusText.text = GameManager.parseInt((ObscuredLong)RewardCost) ;
+            GetBonusText.text = GameManager.parseInt(RewardCost) ;
             // Display shows the ad reward at three times the base, e.g. 20001 becomes 60003.
-            GetDoubleText.text = GameManager.parseInt((ObscuredLong)(RewardCost * ADSRewardPow)) ;
+            GetDoubleText.text = GameManager.parseInt(RewardCost * ADSRewardPow) ;
 
             SoundManager.Inst.OnButtonPress() ;
         }
@@ -161,7 +161,7 @@ public class LevelManager : MonoBehaviour
         // Saved on every gain so experience survives a restart before levelling up.
         ObscuredPrefs.SetLong(DB_CurrentEXP, CurrentEXP);
 
-        SetButtonImage((long)CurrentEXP >= (long)TargetEXP );
+        SetButtonImage(CurrentEXP >= TargetEXP );
 
 
     }
@@ -169,14 +169,14 @@ public class LevelManager : MonoBehaviour
     private void GetTargetEXP()
     {
         // Level 0 needs 50, level 9 needs 320, level 10 needs 550, level 50 needs 5100.
-        if((int)USER_LEVEL < 10) {TargetEXP = (ObscuredLong)(50 + ((int)USER_LEVEL * 30)); }
-        else if((int)USER_LEVEL >= 10 &&((int)USER_LEVEL < 50)) { TargetEXP = (ObscuredLong)(50 + ((int)USER_LEVEL * 50)); }
-        else if ((int)USER_LEVEL >= 50) { TargetEXP = (ObscuredLong)(100 + ((int)USER_LEVEL * 100)); }
+        if(USER_LEVEL < 10) {TargetEXP = 50 + USER_LEVEL * 30; }
+        else if(USER_LEVEL >= 10 && USER_LEVEL < 50) { TargetEXP = 50 + USER_LEVEL * 50; }
+        else if (USER_LEVEL >= 50) { TargetEXP = 100 + USER_LEVEL * 100; }
 
     }
     public void GetBonus()
     {
-        SpawnRewardCoinImages(false ,(ObscuredLong) RewardCost) ;
+        SpawnRewardCoinImages(false , RewardCost) ;
         DoLevelUp();
         SetLevelUpPanel(false);
         SoundManager.Inst.OnReward();
@@ -196,7 +196,7 @@ public class LevelManager : MonoBehaviour
     public void EXPReward_Callback()
     {
        // Integer division happens before rounding, e.g. a 320 target gives 6 experience icons.
-       int Count = Mathf.RoundToInt((float)((long)TargetEXP / 50L)) ;
+       int Count = Mathf.RoundToInt(TargetEXP / 50L) ;
         CoinManager.Inst.SpawnRewardEXP(Count); 
     }
     public void SetButtonImage(bool tru)
@@ -249,8 +249,7 @@ public class LevelManager : MonoBehaviour
     public void SetProgress()
     {
         // Unused by Update, which recomputes the same ratio every frame.
-        float TargetProgress = (float)CurrentEXP / (float)TargetEXP;
-        TargetFillAmount = TargetProgress;
+        TargetFillAmount = (float)CurrentEXP / (float)TargetEXP;
     }
     private void Update() 
     {

@@ -44,9 +44,8 @@ public class MainADSColumn : MonoBehaviour {
     /// Shows minutes and seconds within the hour, e.g. 3725 seconds becomes 02:05; whole hours are
     /// dropped.
     /// </summary>
-    string FormatSeconds(float elapsed)
+    string FormatSeconds(float t)
     {
-        float t = elapsed;
         int minutes = (int)((t % 3600) / 60);
         int seconds = (int)((t % 3600) % 60);
         return string.Format("{0:00}:{1:00}", minutes, seconds);

@@ -110,13 +110,10 @@ public class MainPetColumn : MonoBehaviour
 
     public void SetStats()
     {
-        int Level = 0;
-        long Cost = 0;
-
-        Level = GetMyLevel();
+        int Level = GetMyLevel();
         myStarLevel = GetInfo().myStarLevel;
         SetStarBox();
-        Cost = PetManager.Inst.DataBox.GetCost(Level, myStarLevel);
+        long Cost = PetManager.Inst.DataBox.GetCost(Level, myStarLevel);
 
         SetLevelText();
         SetCostText(Cost);

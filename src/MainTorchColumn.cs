@@ -306,7 +306,7 @@ public class MainTorchColumn : MonoBehaviour
     {
         int Cost = 0;
         int CostBonus = 0;
-        int Level = (int)DataManager.TORCH_LEVELS[myIndex];
+        int Level = DataManager.TORCH_LEVELS[myIndex];
         // COIN and EXP use fixed tables per level; a level outside 0..9 falls to Cost 0.
         if (myType.Equals(TorchType.COIN))//OnlyCoinData
         {
@@ -414,7 +414,7 @@ public class MainTorchColumn : MonoBehaviour
 
     private int GetLevel()
     {
-        return (int)DataManager.TORCH_LEVELS[myIndex];
+        return DataManager.TORCH_LEVELS[myIndex];
     }
 
     public void OnButtonPressing()

@@ -222,10 +222,8 @@ public class MainWeaponColumn : MonoBehaviour
     {
         bool hasThis = HasThis();
 
-        int Level = 0;
-        int Cost = 0;
-        Level = (int)DataManager.WEAPON_LEVELS[INDEX];
-        Cost = WeaponManager.Inst.DataBox.GetCost(myType, Level);
+        int Level = DataManager.WEAPON_LEVELS[INDEX];
+        int Cost = WeaponManager.Inst.DataBox.GetCost(myType, Level);
         // Stores the cost in the shared data box; the displayed price comes from TakeCost, not
         // this local value.
         WeaponManager.Inst.DataBox.WeaponInfos[INDEX].SavedCost = Cost;

@@ -134,7 +134,7 @@ public class MissileAndSkillManager : MonoBehaviour
         // Lifts the spawn half a unit above the caster so the missile starts above the hero. For
         // example, a caster at (2, 3) spawns at (2, 3.5).
         Vector2 spawnPos = Pos + new Vector2(0, 0.5f);
-        Missile missile = EZ_PoolManager.Spawn(prefab ,(Vector3) spawnPos, Quaternion.identity).GetComponent<Missile>();
+        Missile missile = EZ_PoolManager.Spawn(prefab ,spawnPos, Quaternion.identity).GetComponent<Missile>();
         missile.Init(DMG , Dir);
     }
 
@@ -143,7 +143,7 @@ public class MissileAndSkillManager : MonoBehaviour
         // Spawns at the target X and a fixed height of 20, so the missile starts above the play
         // area and falls onto the target.
         Vector2 spawnPos = new Vector2(TargetX, 20);
-        Missile missile = EZ_PoolManager.Spawn(prefab, (Vector3)spawnPos, Quaternion.identity).GetComponent<Missile>();
+        Missile missile = EZ_PoolManager.Spawn(prefab, spawnPos, Quaternion.identity).GetComponent<Missile>();
         missile.DoWitcher(DMG );
     }
 
@@ -151,7 +151,7 @@ public class MissileAndSkillManager : MonoBehaviour
     void SpawnSamuraiMissile(Transform prefab, int DMG, Vector2 Pos, bool isInRight)
     {
         // Samurai missiles spawn at Pos unchanged, unlike SpawnMissile.
-        Missile missile =  EZ_PoolManager.Spawn(prefab, (Vector3)Pos, Quaternion.identity).GetComponent<Missile>();
+        Missile missile =  EZ_PoolManager.Spawn(prefab, Pos, Quaternion.identity).GetComponent<Missile>();
         missile.DoSamurai(DMG, isInRight);
 
     }

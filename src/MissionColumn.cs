@@ -63,8 +63,7 @@ public class MissionColumn : MonoBehaviour
         RewardImage.sprite = MissionManager.Inst.BoxSprites[(int)myReward];
         SetTexts(Level, Current, Target);
         // Target of zero gives Infinity or NaN fill; the image clamps the shown amount.
-        float FillAmount = (float)Current / (float)Target;
-        ProgressImage.fillAmount = FillAmount;
+        ProgressImage.fillAmount = (float)Current / (float)Target;
 
         // Overshooting the target still counts as complete.
         CanReward = Current >= Target;

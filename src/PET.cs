@@ -666,8 +666,7 @@ public class PET : MonoBehaviour
         }
         else
         {
-            Quaternion rot = Quaternion.Euler(0, MoveRight ? 0 : 180, 0);
-            myBodyHead.localRotation = rot;
+            myBodyHead.localRotation = Quaternion.Euler(0, MoveRight ? 0 : 180, 0);
         }
     }
     private void MoveForce(bool MoveRight)

@@ -356,8 +356,7 @@ public class PetManager : MonoBehaviour
     private void SetUpgradeButton(int Level, StarLevel myStarLevel)
     {
         long cost = TakeCost(Level, myStarLevel);
-        // Gold is cast to long so it can be compared with the long cost.
-        bool enough = (long)DataManager.GOLD >= cost;
+        bool enough = DataManager.GOLD >= cost;
 
         TopUpgradeButtonImage.sprite = enough ? WeaponManager.Inst.UpgradeButtonEnableSprite : WeaponManager.Inst.TopButtonDisableSprite;
         TopUpgradeButton.enabled = enough;
@@ -655,8 +654,7 @@ public class PetManager : MonoBehaviour
     }
     public float FindAttackRange(PetTypeIndex type)
     {
-        float AttackRange = DataBox.FindInfo(type).AttackRange;
-        return AttackRange;
+        return DataBox.FindInfo(type).AttackRange;
     }
 
     /// <summary>

@@ -57,7 +57,7 @@ public class PetTapColumn : MonoBehaviour
     public void SetEnable(bool tru)
     {
         isEnable = tru;
-        myLevel = (int)DataManager.PET_LEVELS[(int)myType];
+        myLevel = DataManager.PET_LEVELS[(int)myType];
         // Level 0 means not owned; any positive level means owned.
         HasThis = myLevel > 0;
         SetName(HasThis);

@@ -142,8 +142,7 @@ public class PlayerController : MonoBehaviour
         {
             if (SwordRenderers[i].myType.Equals(type))
             {
-                SwordObject so = EZ_Pooling.EZ_PoolManager.Spawn(SwordRenderers[i].transform, StartTouchPos, Quaternion.identity).GetComponent<SwordObject>();
-                CurrentSwordRenderer = so;
+                CurrentSwordRenderer = EZ_Pooling.EZ_PoolManager.Spawn(SwordRenderers[i].transform, StartTouchPos, Quaternion.identity).GetComponent<SwordObject>();
                 break;
             }
         }
@@ -201,8 +200,7 @@ public class PlayerController : MonoBehaviour
     }
     int GetPow(WeaponType type)
     {
-        int result = WeaponManager.Inst.DataBox.GetWeaponDefaultDamage(type);
-        return result;
+        return WeaponManager.Inst.DataBox.GetWeaponDefaultDamage(type);
     }
     /// <summary>
     /// Plus reads one level ahead, giving the damage the next upgrade would bring.
@@ -218,9 +216,7 @@ public class PlayerController : MonoBehaviour
         else
             Level = DataManager.WEAPON_LEVELS[typeNum];
 
-        long result = GameManager.GetDamage(Level, Pow, 5, Pow);
-
-        return result;
+        return GameManager.GetDamage(Level, Pow, 5, Pow);
     }
 
 }

@@ -37,21 +37,19 @@ public class StageArchitecture : MonoBehaviour
         // the enum.
         for (int i = 0; i < System.Enum.GetValues(typeof(TorchType)).Length; i++)
         {
-            int level = (int)DataManager.TORCH_LEVELS[i];
+            int level = DataManager.TORCH_LEVELS[i];
             if (i.Equals((int)TorchType.COIN))
             {
-                int temp = level;
                 for (int c = 0; c < CoinTorches.Length; c++)
                 {
-                    CoinTorches[c].Init((c < temp)? true : false);
+                    CoinTorches[c].Init((c < level)? true : false);
                 }
             }
             else if (i.Equals((int)TorchType.EXP))
             {
-                int temp = level;
                 for (int c = 0; c < EXPTorches.Length; c++)
                 {
-                    EXPTorches[c].Init((c < temp) ? true : false);
+                    EXPTorches[c].Init((c < level) ? true : false);
                 }
             }
             else

@@ -89,7 +89,7 @@ public class StageManager : MonoBehaviour {
 
         // Clears the block shuffle so a re-entry starts a fresh no-repeat cycle.
         NoRepeatList.Clear();
-        SetCurrentStage((int)DataManager.MaxStage);
+        SetCurrentStage(DataManager.MaxStage);
 
         // Blocks the clear check in Update until the intro camera move finishes.
         GameManager.isWating = true;

@@ -44,5 +44,5 @@ public class Torch : MonoBehaviour
     }
 
     private Vector3 GetMyPosition() => myTransform.position;
-    private int GetLevel() => (int)DataManager.TORCH_LEVELS[myIndex];
+    private int GetLevel() => DataManager.TORCH_LEVELS[myIndex];
 }

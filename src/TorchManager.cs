@@ -97,7 +97,7 @@ public class TorchManager : MonoBehaviour {
         int intType = (int)type;
         // Resets the timer first so the reward is given once per cycle.
         CurrentTimes[intType] = MaxTimes[intType];
-        int Lev = (int)DataManager.TORCH_LEVELS[intType];
+        int Lev = DataManager.TORCH_LEVELS[intType];
         int RewardCost = GetRewardCount(type, Lev);
         switch (type) {
             case TorchType.STONE:
@@ -226,8 +226,7 @@ public class TorchManager : MonoBehaviour {
 
     public int GetEXPCount() {
         // EXP per reward is level plus one, so level 0 still gives 1.
-        int Lev = 1 + DataManager.TORCH_LEVELS[(int)TorchType.EXP];
-        return Lev;
+        return 1 + DataManager.TORCH_LEVELS[(int)TorchType.EXP];
     }
 
     /// <summary>
@@ -236,7 +235,7 @@ public class TorchManager : MonoBehaviour {
     /// </summary>
     public float GetMaxTime(TorchType type) {
         int intType = (int)type;
-        int Lev = (int)DataManager.TORCH_LEVELS[intType];
+        int Lev = DataManager.TORCH_LEVELS[intType];
         float time = 30.1f;
         float minus = 0;
 

@@ -91,7 +91,6 @@ public class WeaponManager : MonoBehaviour
     {
         float delay = 0;
 
-        float slice = ColumnWidth;
         int index = (int)PlayerController.CurrentEquip;
         int savedindex = 0;
 
@@ -100,7 +99,7 @@ public class WeaponManager : MonoBehaviour
         if (index > 2)
         {
             int golobalindex = index - 2;
-            float scrollX = slice * (golobalindex) + 85;
+            float scrollX = ColumnWidth * (golobalindex) + 85;
             WeaponGridRect.anchoredPosition =  new Vector2(-scrollX, 0);
             savedindex = golobalindex;
         }
