@@ -124,7 +124,7 @@ public class GameManager : MonoBehaviour
     }
     public static float GetMaxX()
     {
-        return 10.5f + 0;
+        return 10.5f;
     }
 
     static string[] ShortScaleSymbolReference = new string[]

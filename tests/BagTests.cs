@@ -2,7 +2,7 @@ using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
-/// <summary>Issue 7: the bag tab buys boxes with ores and opens them with the gacha spin.</summary>
+/// <summary>The bag tab buys boxes with ores and opens them with the gacha spin.</summary>
 public class BagTests
 {
     static int Count(MaterialTypes type) => DataManager.Materials[(int)type];

@@ -6,7 +6,7 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 9: the booster tab (free potions by video, buff potions with countdowns) and the free EXP button.</summary>
+/// <summary>The booster tab (free potions by video, buff potions with countdowns) and the free EXP button.</summary>
 public class BoosterTests
 {
     /// <summary>A drag across the row of blocks at this screen height, over the whole width.</summary>

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The main job: swiping breaks blocks for gold, EXP and ore, and clearing a stage moves on.</summary>
+/// <summary>Digging: swiping breaks blocks for gold, EXP and ore, and clearing a stage moves on.</summary>
 public class DigTests
 {
     static Enemy[] Alive() => StageManager.Inst.CurrentSpawnedBlockHead.BlockList.Where(b => b.isAlive).ToArray();

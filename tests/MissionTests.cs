@@ -3,7 +3,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 10: missions, the offline reward on start, and the tutorial hints.</summary>
+/// <summary>Missions, the offline reward on start, and the tutorial hints.</summary>
 public class MissionTests
 {
     /// <summary>A player who has played before: one value set in the saved file, then started again.</summary>

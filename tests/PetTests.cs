@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The pet job (issue 6): mixing, upgrading, pets fighting, and the rules behind them.</summary>
+/// <summary>Pets: mixing, upgrading, pets fighting, and the rules behind them.</summary>
 public class PetTests
 {
     static int Level(PetTypeIndex type) => DataManager.PET_LEVELS[(int)type];

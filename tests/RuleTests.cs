@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The number rules the jobs rest on: the short-scale gold text, costs and damage, the weapon table.</summary>
+/// <summary>The number rules the game rests on: the short-scale gold text, costs and damage, the weapon table.</summary>
 public class RuleTests
 {
     [Fact]

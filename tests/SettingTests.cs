@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Issue 11: settings, the no-ads purchase on the billing stand-in, the back key and quit panel, sounds
+/// <summary>Settings, the no-ads purchase on the billing stand-in, the back key and quit panel, sounds
 /// and analytics.</summary>
 public class SettingTests
 {

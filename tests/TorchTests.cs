@@ -1,7 +1,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
-/// <summary>Issue 8: the torch tab upgrades torches, which raise the gold per block and pay ores over time.</summary>
+/// <summary>The torch tab upgrades torches, which raise the gold per block and pay ores over time.</summary>
 public class TorchTests
 {
     static int Level(TorchType type) => DataManager.TORCH_LEVELS[(int)type];
